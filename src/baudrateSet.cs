@@ -212,8 +212,34 @@ namespace stm32gpu
 			txt_rx.ScrollToCaret();
 		}
 		
+		/// <summary>
+		/// Opens the port at the chosen rate and sends the baud command (14) with its index, as
+		/// gpu_run does; SportDataReceived then runs the 14/15 handshake.
+		/// </summary>
+		void BaudrateSetLoad(object sender, EventArgs e)
+		{
+			try
+			{
+				sport.PortName = port_com;
+				sport.BaudRate = int.Parse(port_rate);
+				sport.Open();
+			}
+			catch (Exception)
+			{
+				MessageBox.Show("UART Open Error! Please make sure COM Port exists!!");
+				Close();
+				return;
+			}
+			byte[] par = new byte[] { index_str_baudrate };
+			byte[] cmd = new lplib().lpuart_code_cmd(14, par, par.Length);
+			changeLCDbaud_up = 1;
+			sport.Write(cmd, 0, cmd.Length);
+		}
+
 		void Btn_file_runClick(object sender, EventArgs e)
 		{
+			// gpu_run opens the same port itself.
+			if (sport.IsOpen) sport.Close();
 
 			// The run window receives the original port name, the rate string, and the screen
 			// layout unchanged.
@@ -333,6 +359,7 @@ namespace stm32gpu
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.Name = "baudrateSet";
 			this.Text = "Configuring Baudrate";
+			this.Load += new System.EventHandler(this.BaudrateSetLoad);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 

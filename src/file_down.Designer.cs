@@ -342,6 +342,7 @@ namespace stm32gpu {
             this.Name = "file_down";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "file_down";
+            this.Load += new EventHandler(FormFileManageLoad);
             statusStrip1.ResumeLayout(false);
             statusStrip1.PerformLayout();
             fmtree_click.ResumeLayout(false);

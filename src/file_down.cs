@@ -370,7 +370,7 @@ namespace stm32gpu {
                         case 0x04:
                             string name;
                             byte[] bytes = reflist0;
-                            name = System.Text.Encoding.Default.GetString(bytes);
+                            name = System.Text.Encoding.Default.GetString(bytes, 0, len_user);
                             fmtbshow.Invoke((EventHandler)(delegate {
                                 fmadd_file(name);
                                 fmtbshow.AppendText("addFile:" + name);

@@ -248,8 +248,8 @@ namespace stm32gpu
             txt_rx.ScrollToCaret();//滚动到控件光标处
 		}
 		
-		public string[] str_attr_align = {"UL","CL","DL","UC","CC","DC","UR","CR","DR"};
-		public string[] str_cmd_err_code = {"OK",
+		public static string[] str_attr_align = {"UL","CL","DL","UC","CC","DC","UR","CR","DR"};
+		public static string[] str_cmd_err_code = {"OK",
 			"Not a command",
 			"Not a valid color format",
 			"Missed assignment symble =",
@@ -521,7 +521,7 @@ namespace stm32gpu
 			// The command is only sent to the module if it also applied cleanly to the local
 			// preview.
 			if(q>0){ // if error, then
-				this.txt_rx.Text = this.txt_rx.Text + "Error: " + this.str_cmd_err_code[q] + "!\r\n";
+				this.txt_rx.Text = this.txt_rx.Text + "Error: " + str_cmd_err_code[q] + "!\r\n";
 			}
 			else{
 				tx_cmd_last = txt_send.Text;
