@@ -443,7 +443,7 @@ namespace stm32gpu {
                                 for (int j = i - 1; j > 0; j--) {
                                     fname_one += fname[j] + "/";
                                 }
-                                fname_one += fname[0] + "/";
+                                fname_one += fname[0];
                             }
                             break;
                         }

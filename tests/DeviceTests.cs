@@ -95,5 +95,101 @@ namespace stm32gpu.Tests
 				Gui.Until(() => !g.Do(() => g.Find<Button>(g.Root, "btn_dfu").Enabled), 10, "upload disabled");
 			}
 		}
+			[Fact]
+		public void FirmwareUpdateSendsTheWholeFile()
+		{
+			string dir = Gui.TempDir();
+			byte[] fw = Enumerable.Range(0, 1000).Select(i => (byte)(i * 7)).ToArray();
+			File.WriteAllBytes(Path.Combine(dir, "fw.bin"), fw);
+			using (LcdModule lcd = new LcdModule())
+			using (Gui g = new Gui(() => new MainForm()))
+			{
+				g.Do(() => g.Find<ComboBox>(g.Root, "cb_port").Text = lcd.Port);
+				g.Click(g.Root, "btn_dfu");
+				g.DismissMessage();
+				appDfu dfu = g.Form<appDfu>();
+				Gui.Until(() => g.TextOf(dfu, "fmtbshow").Contains("Connected!"), 30, "connected");
+				g.Do(() => g.Find<TextBox>(dfu, "txt_path").Text = Path.Combine(dir, "fw.bin"));
+				g.Click(dfu, "btn_dfu");
+				lcd.WaitLog("firmware 1000 of 1000 bytes");
+				Assert.Equal(fw, File.ReadAllBytes(Path.Combine(lcd.Dir, "firmware.bin")));
+			}
+		}
+
+		[Fact]
+		public void FileManagerListsUploadsDownloadsAndDeletes()
+		{
+			string dir = Gui.TempDir();
+			byte[] hello = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
+			byte[] up = Enumerable.Range(0, 300).Select(i => (byte)(i * 3)).ToArray();
+			File.WriteAllBytes(Path.Combine(dir, "up.bin"), up);
+			Directory.CreateDirectory(Path.Combine(dir, "local"));
+			using (LcdModule lcd = new LcdModule())
+			using (Gui g = new Gui(() => new MainForm()))
+			{
+				File.WriteAllBytes(Path.Combine(lcd.Drive, "hello.txt"), hello);
+				g.Do(() => g.Find<ComboBox>(g.Root, "cb_port").Text = lcd.Port);
+				g.Click(g.Root, "btn_files");
+				file_down fm = g.Form<file_down>();
+				TreeView tree = g.Find<TreeView>(fm, "fmtreeview");
+				Assert.Equal("0:", g.Do(() => tree.Nodes[0].Text));
+				g.Click(fm, "btn_sp");
+				g.Click(fm, "btn_refresh");
+				Func<string, TreeNode> node = name => g.Do(() => tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == name));
+				Gui.Until(() => node("hello.txt") != null, 30, "the listed file");
+
+				g.Do(() => { g.Find<TextBox>(fm, "tbpath").Text = Path.Combine(dir, "local"); tree.SelectedNode = node("hello.txt"); });
+				g.Start(() => { tree.ContextMenuStrip.Items["fmupItem"].PerformClick(); return 0; });
+				Gui.Until(() => g.TextOf(fm, "fmtbshow").Contains("file_size:500"), 30, "the download");
+				Assert.Equal(hello, File.ReadAllBytes(Path.Combine(dir, "local", "hello.txt")));
+
+				g.Do(() => tree.SelectedNode = tree.Nodes[0]);
+				g.Start(() => { tree.ContextMenuStrip.Items["fmadd_Item"].PerformClick(); return 0; });
+				Gui.Until(() => g.Do(() => Application.OpenForms.OfType<FileDialog>().Any() || Application.OpenForms.Count > 2), 30, "the file dialog");
+				System.Threading.Thread.Sleep(500);
+				System.Diagnostics.Process.Start("xdotool", "type --delay 20 " + Path.Combine(dir, "up.bin")).WaitForExit();
+				System.Diagnostics.Process.Start("xdotool", "key Return").WaitForExit();
+				lcd.WaitLog("stored");
+				Assert.Equal(up, File.ReadAllBytes(Path.Combine(lcd.Drive, "up.bin")));
+
+				g.Do(() => tree.SelectedNode = node("up.bin"));
+				g.Start(() => { tree.ContextMenuStrip.Items["fmdel_Item"].PerformClick(); return 0; });
+				lcd.WaitLog("deleted");
+				Assert.False(File.Exists(Path.Combine(lcd.Drive, "up.bin")));
+			}
+		}
+
+		[Fact]
+		public void CreatedFontReachesTheProjectAndDrawsText()
+		{
+			string dir = Gui.TempDir();
+			Environment.CurrentDirectory = dir;
+			string path = Path.Combine(dir, "f16.zk");
+			using (Gui g = new Gui(() => new MainForm()))
+			{
+				MainForm mf = (MainForm)g.Root;
+				g.Click(mf, "btn_font");
+				create_font cf = g.Form<create_font>();
+				Assert.Equal("us-ascii", g.TextOf(cf, "cb_font_type"));
+				Assert.Equal("16", g.TextOf(cf, "cb_fonth"));
+				g.Do(() => g.Find<TextBox>(cf, "tb_fontname").Text = "f16");
+				g.Click(cf, "btn_fontcreate");
+				Gui.Until(() => g.Do(() => g.Find<ListBox>(mf, "lb_fonts").Items.Cast<string>().Any(f => f.StartsWith(path + ";"))), 60, "the font in the project");
+
+				g.Do(() =>
+				{
+					g.Find<CheckBox>(mf, "cb_obj_info").Checked = false;
+					mf.AddWidget(arr_key.objType_Label);
+					mf.SetAttribute("str_font", path);
+					mf.SetAttribute("str", "Hi");
+				});
+				Bitmap shown = g.Do(() => new Bitmap(g.Find<PictureBox>(mf, "pic_design").Image));
+				int dark = 0;
+				for (int x = 10; x < 90; x++)
+					for (int y = 10; y < 34; y++)
+						if (shown.GetPixel(x, y).GetBrightness() < 0.3) dark++;
+				Assert.True(dark > 0, "the label's text is drawn with the new font");
+			}
+		}
 	}
 }
