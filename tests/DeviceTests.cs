@@ -147,8 +147,8 @@ namespace stm32gpu.Tests
 				g.Start(() => { tree.ContextMenuStrip.Items["fmadd_Item"].PerformClick(); return 0; });
 				Gui.Until(() => g.Do(() => Application.OpenForms.OfType<FileDialog>().Any() || Application.OpenForms.Count > 2), 30, "the file dialog");
 				System.Threading.Thread.Sleep(500);
-				System.Diagnostics.Process.Start("xdotool", "type --delay 20 " + Path.Combine(dir, "up.bin")).WaitForExit();
-				System.Diagnostics.Process.Start("xdotool", "key Return").WaitForExit();
+				Gui.Xdotool("type --delay 20 " + Path.Combine(dir, "up.bin"));
+				Gui.Xdotool("key Return");
 				lcd.WaitLog("stored");
 				Assert.Equal(up, File.ReadAllBytes(Path.Combine(lcd.Drive, "up.bin")));
 

@@ -97,6 +97,12 @@ namespace stm32gpu.Tests
 			return caption;
 		}
 
+		/// <summary>Mouse and keyboard as a user's, on the display the tests run on.</summary>
+		public static void Xdotool(string args)
+		{
+			Process.Start("xdotool", args).WaitForExit();
+		}
+
 		public static string TempDir()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "stm32gpu-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
