@@ -11,6 +11,7 @@ The host reads everything waiting as one frame, so two replies never go out with
 seconds of each other unless the host has sent a frame in between.
 """
 import argparse
+import fcntl
 import os
 import pty
 import select
@@ -21,6 +22,7 @@ import time
 import tty
 
 GAP = 0.25
+TIOCGPTPEER = 0x5441
 
 
 def crc16(data, crc=10):
@@ -200,11 +202,14 @@ def main():
     args = ap.parse_args()
     os.makedirs(args.drive, exist_ok=True)
 
-    master, slave = pty.openpty()
+    master, other = pty.openpty()
+    # The peer of this very master: where two devpts are mounted, the slave's name can lead elsewhere.
+    slave = fcntl.ioctl(master, TIOCGPTPEER, os.O_RDWR | os.O_NOCTTY)
+    os.close(other)
     tty.setraw(slave)          # kept open, so the program can close and reopen the port
     if os.path.islink(args.port):
         os.remove(args.port)
-    os.symlink(os.ttyname(slave), args.port)
+    os.symlink('/proc/%d/fd/%d' % (os.getpid(), slave), args.port)
     signal.signal(signal.SIGTERM, lambda *_: sys.exit(0))
     log('LCD module stand-in on %s (%dx%d, %d Mbit flash)' % (args.port, args.width, args.height, args.flash))
     module, buf = Module(args), bytearray()
