@@ -1051,7 +1051,7 @@ namespace stm32gpu
 		{
     		string tmp= "";
     		try{
-    		    tmp = path.Substring(path.LastIndexOf("\\")+1, path.LastIndexOf(".")-(path.LastIndexOf("\\")+1));
+    		    tmp = path.Substring(path.LastIndexOfAny(new char[] { '\\', '/' })+1, path.LastIndexOf(".")-(path.LastIndexOfAny(new char[] { '\\', '/' })+1));
     		}
     		catch(Exception){
     		    tmp = "";

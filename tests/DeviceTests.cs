@@ -72,7 +72,9 @@ namespace stm32gpu.Tests
 				g.Click(run, "btn_dfu");
 				lcd.WaitLog("image ", 120);
 				Gui.Until(() => g.TextOf(run, "txt_rx").Contains("Upload Completed!"), 30, "upload completed");
-				Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "file.hex")), File.ReadAllBytes(Path.Combine(lcd.Dir, "image.bin")));
+				byte[] image = File.ReadAllBytes(Path.Combine(lcd.Dir, "image.bin"));
+				Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "file.hex")), image);
+				Assert.Contains("\0logo\0", System.Text.Encoding.ASCII.GetString(image));    // the picture's bare name
 
 				PictureBox preview = g.Find<PictureBox>(run, "gpu_pic_run");
 				int[] before = g.Do(() => Pixels(preview.Image));
