@@ -18,7 +18,7 @@ namespace stm32gpu
 		public static int appVer = 0x0100;
 
 		arr_key akey = new arr_key();
-		public string project_path = "";
+		string project_path = "";
 		string lcd_type = "0";
 		List<string> fonts = new List<string>();     // "path;cnfont;enfont;size"
 		List<string> pictures = new List<string>();
