@@ -53,8 +53,7 @@ class Module:
         self.rx_since_tx = True
         self.rate_index = None   # while set, 15 [index] repeats until the host's 15
         self.next_15 = 0.0
-        self.image = None
-        self.firmware = None
+        self.blobs = {30: None, 33: None}   # transfer under way: (size, bytes so far)
         self.upload = None       # file being written through 6/3/2
         self.download = None     # file being read through 1/5
 
@@ -81,17 +80,24 @@ class Module:
             self.send(21, struct.pack('<HHBBBBH', a.width, a.height, 5, 6, 5, 1, a.flash))
         elif kind == 21:
             pass
-        elif kind == 33:
-            self.image = (struct.unpack('<I', p[:4])[0], bytearray())
-            self.send(33, b'\x00')
-        elif kind == 34 and self.image:
-            self.image[1].extend(p)
-            self.send(34, b'\x00')
-        elif kind == 35 and self.image:
-            with open(a.image, 'wb') as f:
-                f.write(self.image[1])
-            log('image %d of %d bytes -> %s' % (len(self.image[1]), self.image[0], a.image))
-            self.image = None
+        elif 30 <= kind <= 35:
+            # 30/31/32 carry a firmware and 33/34/35 a project image: size, packets, end.
+            start = kind // 3 * 3
+            blob = self.blobs[start]
+            path, what = (a.firmware, 'firmware') if start == 30 else (a.image, 'image')
+            if kind == start:
+                # The host repeats 30 every tick until its first answer; only the first starts a transfer.
+                if not (blob and not blob[1]):
+                    self.blobs[start] = (struct.unpack('<I', p[:4])[0], bytearray())
+                    self.send(kind, b'\x00')
+            elif blob and kind == start + 1:
+                blob[1].extend(p)
+                self.send(kind, b'\x00')
+            elif blob:
+                with open(path, 'wb') as f:
+                    f.write(blob[1])
+                log('%s %d of %d bytes -> %s' % (what, len(blob[1]), blob[0], path))
+                self.blobs[start] = None
         elif kind == 127:
             log('cmd %s' % p.rstrip(b'\0').decode('latin-1'))
         elif kind == 36:
@@ -101,19 +107,6 @@ class Module:
             obj = p[2 + p[0]:2 + p[0] + p[1 + p[0]]]
             i = 2 + p[0] + p[1 + p[0]]
             log('text %s.%s=%s' % (page.decode('latin-1'), obj.decode('latin-1'), p[i + 1:i + 1 + p[i]].decode('latin-1')))
-        elif kind == 30:
-            # The host repeats 30 every tick until its first answer; only the first starts a transfer.
-            if not (self.firmware and not self.firmware[1]):
-                self.firmware = (struct.unpack('<I', p[:4])[0], bytearray())
-                self.send(30, b'\x00')
-        elif kind == 31 and self.firmware:
-            self.firmware[1].extend(p)
-            self.send(31, b'\x00')
-        elif kind == 32 and self.firmware:
-            with open(a.firmware, 'wb') as f:
-                f.write(self.firmware[1])
-            log('firmware %d of %d bytes -> %s' % (len(self.firmware[1]), self.firmware[0], a.firmware))
-            self.firmware = None
         elif kind == 7:
             used = sum(os.path.getsize(os.path.join(d, f)) for d, _, fs in os.walk(a.drive) for f in fs)
             total = a.card * 2048
