@@ -459,7 +459,7 @@ namespace stm32gpu {
 
                         fmsport.Write(date_send, 0, len);
                     }
-                    fmtreeview.Nodes.Remove(fmtreeview.SelectedNode);
+                    fmtreeview.SelectedNode.Remove();
 
                 }
             }
@@ -533,7 +533,7 @@ namespace stm32gpu {
                         t1.Text = sourcefilename;
                         t1.ImageIndex = 1;
                         t1.SelectedImageIndex = 1;
-                        treenodeone.Nodes.Add(t1);
+                        fmtreeview.SelectedNode.Nodes.Add(t1);
                         fmtreeview.ExpandAll();
 
                         FileStream settingFs = new FileStream(sourcelocalfilepath, FileMode.Open, FileAccess.Read);

@@ -74,6 +74,7 @@ namespace stm32gpu
 		public void show_all_obj_ones(string uiname)
 		{
 			akey.set_fa(uiname);
+			ui_fname_now = uiname;
 			gpu_pic_run.Image = akey.clear_draw();
 		}
 		

@@ -82,6 +82,24 @@ namespace stm32gpu.Tests
 				g.Click(run, "btn_send");
 				lcd.WaitLog("cmd btn1.str=Hi");
 				Assert.NotEqual(before, g.Do(() => Pixels(preview.Image)));
+
+				// A click on the preview names the shown page's object, after Show Page and after a typed form.
+				Func<string> click = () =>
+				{
+					g.Do(() => g.Find<TextBox>(run, "txt_rx").Text = "");
+					Point at = g.Do(() => preview.PointToScreen(new Point(15, 15)));
+					Gui.Xdotool("mousemove " + at.X + " " + at.Y + " click 1");
+					Gui.Until(() => g.TextOf(run, "txt_rx").Contains(",name:"), 10, "the click's report");
+					return g.TextOf(run, "txt_rx");
+				};
+				g.Do(() => g.Find<ComboBox>(run, "cb_cmd_ui").Text = "page2");
+				g.Click(run, "btn_cmd_sned");
+				lcd.WaitLog("page page2");
+				Assert.StartsWith("page2,name:lab1.", click());
+				g.Do(() => g.Find<TextBox>(run, "txt_send").Text = "form main");
+				g.Click(run, "btn_send");
+				lcd.WaitLog("cmd form main");
+				Assert.StartsWith("main,name:btn1.", click());
 			}
 		}
 
@@ -130,6 +148,8 @@ namespace stm32gpu.Tests
 			using (Gui g = new Gui(() => new MainForm()))
 			{
 				File.WriteAllBytes(Path.Combine(lcd.Drive, "hello.txt"), hello);
+				Directory.CreateDirectory(Path.Combine(lcd.Drive, "pics"));
+				File.WriteAllBytes(Path.Combine(lcd.Drive, "pics", "b.bin"), up);
 				g.Do(() => g.Find<ComboBox>(g.Root, "cb_port").Text = lcd.Port);
 				g.Click(g.Root, "btn_files");
 				file_down fm = g.Form<file_down>();
@@ -138,26 +158,38 @@ namespace stm32gpu.Tests
 				g.Click(fm, "btn_sp");
 				g.Click(fm, "btn_refresh");
 				Func<string, TreeNode> node = name => g.Do(() => tree.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == name));
-				Gui.Until(() => node("hello.txt") != null, 30, "the listed file");
+				Gui.Until(() => node("hello.txt") != null && node("pics") != null, 30, "the listed files");
 
 				g.Do(() => { g.Find<TextBox>(fm, "tbpath").Text = Path.Combine(dir, "local"); tree.SelectedNode = node("hello.txt"); });
 				g.Start(() => { tree.ContextMenuStrip.Items["fmupItem"].PerformClick(); return 0; });
 				Gui.Until(() => g.TextOf(fm, "fmtbshow").Contains("file_size:500"), 30, "the download");
 				Assert.Equal(hello, File.ReadAllBytes(Path.Combine(dir, "local", "hello.txt")));
 
-				g.Do(() => tree.SelectedNode = tree.Nodes[0]);
-				g.Start(() => { tree.ContextMenuStrip.Items["fmadd_Item"].PerformClick(); return 0; });
-				Gui.Until(() => g.Do(() => Application.OpenForms.OfType<FileDialog>().Any() || Application.OpenForms.Count > 2), 30, "the file dialog");
-				System.Threading.Thread.Sleep(500);
-				Gui.Xdotool("type --delay 20 " + Path.Combine(dir, "up.bin"));
-				Gui.Xdotool("key Return");
-				lcd.WaitLog("stored");
-				Assert.Equal(up, File.ReadAllBytes(Path.Combine(lcd.Drive, "up.bin")));
+				// Upload File to the drive's root, then into a listed folder; the new node sits under the folder.
+				Action<TreeNode, string> upload = (folder, stored) =>
+				{
+					g.Do(() => tree.SelectedNode = folder);
+					g.Start(() => { tree.ContextMenuStrip.Items["fmadd_Item"].PerformClick(); return 0; });
+					Gui.Until(() => g.Do(() => Application.OpenForms.OfType<FileDialog>().Any() || Application.OpenForms.Count > 2), 30, "the file dialog");
+					System.Threading.Thread.Sleep(500);
+					Gui.Xdotool("type --delay 20 " + Path.Combine(dir, "up.bin"));
+					Gui.Xdotool("key Return");
+					lcd.WaitLog("stored " + Path.Combine(lcd.Drive, stored));
+					Assert.Equal(up, File.ReadAllBytes(Path.Combine(lcd.Drive, stored)));
+				};
+				upload(g.Do(() => tree.Nodes[0]), "up.bin");
+				TreeNode pics = node("pics");
+				upload(pics, "pics/up.bin");
+				TreeNode added = g.Do(() => pics.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "up.bin"));
+				Assert.NotNull(added);
 
-				g.Do(() => tree.SelectedNode = node("up.bin"));
+				// Delete in the folder removes that file from the module and its node from the tree.
+				g.Do(() => tree.SelectedNode = added);
 				g.Start(() => { tree.ContextMenuStrip.Items["fmdel_Item"].PerformClick(); return 0; });
 				lcd.WaitLog("deleted");
-				Assert.False(File.Exists(Path.Combine(lcd.Drive, "up.bin")));
+				Assert.False(File.Exists(Path.Combine(lcd.Drive, "pics", "up.bin")));
+				Assert.True(File.Exists(Path.Combine(lcd.Drive, "up.bin")));
+				Gui.Until(() => g.Do(() => added.TreeView == null), 10, "the deleted node gone");
 			}
 		}
 
