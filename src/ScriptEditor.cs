@@ -151,13 +151,13 @@ namespace stm32gpu
 
         public static bool isstr(string value)
         {
-            string pattern = @"^[a-zA-z]*$";
+            string pattern = @"^[a-zA-Z]*$";
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern);
         }
 
         public static bool isstrnum(string value)
         {
-            string pattern = @"^[a-zA-z0-9]*$";
+            string pattern = @"^[a-zA-Z0-9]*$";
             return System.Text.RegularExpressions.Regex.IsMatch(value, pattern);
         }
 

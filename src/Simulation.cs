@@ -357,6 +357,9 @@ namespace stm32gpu
 
         private void Sim_picMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         { 
+            // Without a project nothing is shown, so there is nothing to press.
+            if (sim_pic_run.Image == null)
+                return;
             // The current image is copied so that the pressed-state drawing starts from what is
             // shown now.
             Bitmap my_bitmap = new Bitmap(sim_pic_run.Image);
@@ -364,8 +367,9 @@ namespace stm32gpu
             int index = -1;
             name_pressed = akey.check_click_obj(ui_fname_now, e.X, e.Y);  //check key_press event
 
-            // Clicks that hit no object return here, which leaves Button_pressed_Obj set from the
-            // earlier press.
+            // Clicks that hit no object return here, and clear the earlier press so that the
+            // release runs nothing.
+            Button_pressed_Obj = null;
             if (name_pressed.Equals(""))
                 return;
             log_output.Text = log_output.Text + ui_fname_now + ",name:" + name_pressed + "."
@@ -389,11 +393,12 @@ namespace stm32gpu
                     {
                         // Scales the click offset, measured from the knob centre, onto the range
                         // align..bar_max. Example: x=20, slide_width=10, w=110, click at 75 gives
-                        // 50; with align 0 and bar_max 100 that is 50*100/100 = 50. Integer
+                        // 50; with align 0 and bar_max 100 that is 50*100/100 + 0 = 50. Integer
                         // division truncates, and w equal to slide_width divides by zero.
                         att_slider_pos = set_level_zoom-int.Parse(Button_pressed_Obj["x"])- int.Parse(Button_pressed_Obj["slide_width"])/2;
                         att_slider_pos = att_slider_pos*(int.Parse(Button_pressed_Obj["bar_max"])-int.Parse(Button_pressed_Obj["align"])) 
-                                                                / (int.Parse(Button_pressed_Obj["w"])-int.Parse(Button_pressed_Obj["slide_width"]));
+                                                                / (int.Parse(Button_pressed_Obj["w"])-int.Parse(Button_pressed_Obj["slide_width"]))
+                                                                + int.Parse(Button_pressed_Obj["align"]);
                     }
                     else if(Button_pressed_Obj["str_font"].Equals("1"))
                     {
@@ -495,12 +500,12 @@ namespace stm32gpu
             }
             else
             {
-                sport.PortName = cb_sim_com.Text;
-                sport.BaudRate = int.Parse(cb_sim_rate.Text);
                 // The label is reset first so that a failed Open leaves it showing "Connect".
                 btn_port.Text = "Connect";
                 try
                 {
+                    sport.PortName = cb_sim_com.Text;
+                    sport.BaudRate = int.Parse(cb_sim_rate.Text);
                     sport.Open();
                 }
                 catch (Exception ex)

@@ -253,8 +253,8 @@ public class appDfu: Form
 		// The file length goes out as 4 bytes, least significant first. For example, 70000 becomes
 		// 0x70, 0x11, 0x01, 0x00.
 		array[0] = checked((byte)(file_data_size & 0xFF));
-		array[1] = checked((byte)(file_data_size >> 8));
-		array[2] = checked((byte)(file_data_size >> 16));
+		array[1] = checked((byte)((file_data_size >> 8) & 0xFF));
+		array[2] = checked((byte)((file_data_size >> 16) & 0xFF));
 		array[3] = checked((byte)(file_data_size >> 24));
 		byte[] array2 = lplib.lpuart_code_cmd(30, array, 4);
 		num = array2.Length;
@@ -283,8 +283,8 @@ public class appDfu: Form
 			lplib lplib = new lplib();
 			byte[] array = new byte[4];
 			array[0] = checked((byte)(file_data_size & 0xFF));
-			array[1] = checked((byte)(file_data_size >> 8));
-			array[2] = checked((byte)(file_data_size >> 16));
+			array[1] = checked((byte)((file_data_size >> 8) & 0xFF));
+			array[2] = checked((byte)((file_data_size >> 16) & 0xFF));
 			array[3] = checked((byte)(file_data_size >> 24));
 			byte[] array2 = lplib.lpuart_code_cmd(30, array, 4);
 			num = array2.Length;
@@ -451,12 +451,12 @@ public class appDfu: Form
 				{
 					return;
 				}
-				byte[] array6 = lplib.lpuart_code_cmd(31, file_data, file_pack_size);
+				// The first packet carries file_pack_size (240) bytes taken from the start of
+				// file_data, or the whole file when it is shorter.
+				file_data_brek = Math.Min(file_pack_size, file_data_size);
+				byte[] array6 = lplib.lpuart_code_cmd(31, file_data, file_data_brek);
 				num2 = array6.Length;
-				// The first packet always carries file_pack_size (240) bytes taken from the start
-				// of file_data. This assumes the file is at least that long.
-				file_data_size_now = 240;
-				file_data_brek = 240;
+				file_data_size_now = file_data_brek;
 				fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs ce)
 				{
 					fmProgressBar1.Maximum = file_data_size;
@@ -657,7 +657,7 @@ public class appDfu: Form
 			btn_port.Text = "Disconnected";
 			return;
 		}
-		btn_port.Text = "Connected";
+		btn_port.Text = "Disconnected";
 		try
 		{
 			sport.Open();

@@ -203,8 +203,8 @@ namespace stm32gpu
 									lib_store_all = lib_data[4] | (lib_data[5] << 8);
 									// Header entries: tags 0x10, 0x13 and 0x14 are three bytes
 									// (tag, skipped byte, value). Tags 0x11 and 0x12 carry a
-									// length byte and are skipped whole. cnt must advance in every
-									// case; an unknown tag leaves it unchanged.
+									// length byte and are skipped whole. An unknown tag is skipped
+									// as one byte, so cnt advances in every case.
 									for (cnt = 0; cnt < lib_store_all;)
 									{
 										switch (lib_data[6 + cnt])
@@ -246,6 +246,9 @@ namespace stm32gpu
 													compress_method = lib_data[6 + cnt];
 													cnt++;
 												}
+												break;
+											default:
+												cnt++;
 												break;
 										}
 									}
@@ -1872,8 +1875,8 @@ namespace stm32gpu
 		
 		/// <summary>
 		/// Page background. An external picture is loaded at the image's own size, not the page
-		/// size. A missing file gives a blank page-sized bitmap, and background types other than
-		/// picture or colour return null.
+		/// size. A missing file and background types other than picture or colour give a blank
+		/// page-sized bitmap.
 		/// </summary>
 		Bitmap get_ui_bmp(int i)
 		{
@@ -1885,9 +1888,11 @@ namespace stm32gpu
 				string name = o.pic;
 				if (System.IO.File.Exists(name))
 				{
-					Image srcImg = Image.FromFile(name);
-					Bitmap bmp1 = new Bitmap(srcImg);
-					return bmp1;
+					using (Image srcImg = Image.FromFile(name))
+					{
+						Bitmap bmp1 = new Bitmap(srcImg);
+						return bmp1;
+					}
 				}
 				else
 				{
@@ -1902,7 +1907,7 @@ namespace stm32gpu
 				g.FillRectangle(solid, 0, 0, gpu_obj[i].w, gpu_obj[i].h);
 				return bmp1;
 			}
-			return null;
+			return new Bitmap(gpu_obj[i].w, gpu_obj[i].h);
 		}
 
 		public void set_obj_info(bool en)
@@ -2019,9 +2024,9 @@ namespace stm32gpu
 			int tempdata;
 			if (o.str_font == "0")
 			{
-				// Fill length = w * value / (bar_max - align). Example: w 200, value "50", bar_max
-				// 100 and align 0 give 100 px.
-				tempdata = (o.w * int.Parse(o.str)) / (o.bar_max - o.align);
+				// Fill length = w * (value - align) / (bar_max - align). Example: w 200, value "50",
+				// bar_max 100 and align 0 give 100 px.
+				tempdata = (o.w * (int.Parse(o.str) - o.align)) / (o.bar_max - o.align);
 
 				switch (o.btype1)
 				{
@@ -2051,7 +2056,7 @@ namespace stm32gpu
 			else if (o.str_font == "1")
 			{
 				// The vertical bar fills upwards from the bottom edge.
-				tempdata = (o.h * int.Parse(o.str)) / (o.bar_max - o.align);
+				tempdata = (o.h * (int.Parse(o.str) - o.align)) / (o.bar_max - o.align);
 				switch (o.btype1)
 				{
 					case 3:
@@ -2132,9 +2137,10 @@ namespace stm32gpu
 			int tempdata;
 			if (o.str_font == "0")
 			{
-				// Thumb offset = value * (track - slide_width) / range, so the thumb stays inside
-				// the track. Example: w 200, slide_width 40, value 50, range 100 give 80 px.
-				tempdata = (int.Parse(o.str) * (o.w - o.slide_width)) / (o.bar_max - o.align);
+				// Thumb offset = (value - align) * (track - slide_width) / range, so the thumb stays
+				// inside the track. Example: w 200, slide_width 40, value 50, align 0, range 100
+				// give 80 px.
+				tempdata = ((int.Parse(o.str) - o.align) * (o.w - o.slide_width)) / (o.bar_max - o.align);
 				switch (o.btype1)
 				{
 					case 3:
@@ -2171,7 +2177,7 @@ namespace stm32gpu
 			}
 			else if (o.str_font == "1")
 			{
-				tempdata = (int.Parse(o.str) * (o.h - o.slide_width)) / (o.bar_max - o.align);
+				tempdata = ((int.Parse(o.str) - o.align) * (o.h - o.slide_width)) / (o.bar_max - o.align);
 				// The vertical offset is flipped so the lowest value puts the thumb at the bottom.
 				tempdata = o.h - o.slide_width - tempdata;
 				switch (o.btype1)
@@ -2295,8 +2301,7 @@ namespace stm32gpu
 
 		/// <summary>
 		/// Draws the current page: background first, then its widgets in list order, so later ones
-		/// cover earlier ones. temp is null when the page is missing or has an unsupported
-		/// background.
+		/// cover earlier ones. temp is null when the page is missing.
 		/// </summary>
 		public Bitmap clear_draw()
 		{

@@ -91,9 +91,9 @@ namespace stm32gpu
 			lplib p = new lplib();
 			pkg_len = data[6];
 			crc16_data = p.crc16_compute(data,(re_len-2),crc16_data);
-			// The reply is dropped only when both checksum bytes mismatch; one wrong byte alone
-			// still passes. The low byte sits at re_len-2 and the high byte at re_len-1.
-			if(((crc16_data & 0xff) != data[re_len - 2]) && ((crc16_data>>8 & 0xff) != data[re_len - 1]))
+			// The reply is dropped when either checksum byte mismatches. The low byte sits at
+			// re_len-2 and the high byte at re_len-1.
+			if(((crc16_data & 0xff) != data[re_len - 2]) || ((crc16_data>>8 & 0xff) != data[re_len - 1]))
 			{
 				txt_rx.Invoke(new EventHandler(delegate {
 				              	txt_rx.AppendText("CRC Error\r\n");
@@ -245,6 +245,7 @@ namespace stm32gpu
 			// layout unchanged.
 			gpu_run newForm = new gpu_run(file_path,port_com,port_rate,appWidth,appHeight,isPortrait);
 			newForm.ShowDialog();
+			newForm.Dispose();
 		}
 		public baudrateSet(string f_path, string com,string rate, int appLCDWidth, int appLCDHeight, bool Portrait)
 		{

@@ -134,6 +134,11 @@ namespace stm32gpu
 			{
 				MessageBox.Show("Please enter font file name!");
 			}
+			// file_save puts the name after a backslash, so a separator in it would name a folder.
+			else if(tb_fontname.Text.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || tb_fontname.Text.Contains("\\"))
+			{
+				MessageBox.Show("The font file name holds a character a file name cannot have!");
+			}
 			else
 				font_c();
 		}
@@ -735,18 +740,21 @@ namespace stm32gpu
 			}
 			zk_name = this.tb_fontname.Text;
 			// The timer polls ppg_num to report progress. It stops only when the count reaches the
-			// progress maximum, which must equal the number of characters the worker renders.
+			// progress maximum, which must equal the number of characters the worker renders, and
+			// the worker has ended, so the file is saved.
 			timer_font.Enabled = true;
 
-			Thread t;
-			t = new Thread(new ThreadStart(font_cc));
-			t.Start();
+			font_thread = new Thread(new ThreadStart(font_cc));
+			font_thread.Start();
 		}
 
+		private Thread font_thread;
 		private int whwh;
 		private void font_cc()
 		{
 			int wh = whwh;  //点阵大小  宽高相等 必须为8的倍数
+			// The worker measures on a Graphics of its own; gcn belongs to the preview on the UI thread.
+			Graphics gMeasure = Graphics.FromImage(new Bitmap(1, 1));
 			byte ku1 = 0;
 			int ku = 0;
 			// The buffer is sized for the worst case: 1248 bytes of header and table room plus one
@@ -981,7 +989,7 @@ namespace stm32gpu
 						TextFormatFlags flags = TextFormatFlags.NoPrefix | TextFormatFlags.NoPadding;
 						string strPrint = s;
 						Font ftTest = new Font(font_cn.Name, (float)wh, this.fontStyle, font_cn.Unit);
-						SizeF sOutSize = gcn.MeasureString(strPrint, ftTest);
+						SizeF sOutSize = gMeasure.MeasureString(strPrint, ftTest);
 						Bitmap bgBackground = new Bitmap((int)sOutSize.Width, (int)sOutSize.Height);
 						Graphics gBackground = Graphics.FromImage(bgBackground);
 						gBackground.Clear(Color.White);
@@ -1139,10 +1147,11 @@ namespace stm32gpu
 		private void Timer_fontTick(object sender, EventArgs e)
 		{
 			// ppg_num is written by the worker thread and read here without synchronization. Value
-			// must stay within Maximum, which font_c set for the same character counts.
+			// must stay within Maximum, which font_c set for the same character counts. The worker
+			// counts a character before drawing it, so completion also waits for it to end.
 			pgb_font.Value = this.ppg_num;
 			lab_pbg_set(ppg_num);
-			if(pgb_font.Value == pgb_font.Maximum)
+			if(pgb_font.Value == pgb_font.Maximum && !font_thread.IsAlive)
 			{
 				btn_fontcreate.Enabled = true;
 				timer_font.Enabled = false;

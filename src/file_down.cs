@@ -135,14 +135,21 @@ namespace stm32gpu {
                 btn_sp.Text = "Connect";
             }
             else {
-                if (fm_com.Text.Equals(" ")) {
+                if (fm_com.Text.Trim().Equals("")) {
                     MessageBox.Show("No UART!", "Error");
                 }
                 else {
                     sp_now = true;
                     fmsport.PortName = fm_com.Text;
                     btn_sp.Text = "Disconnect";
-                    fmsport.Open();
+                    try {
+                        fmsport.Open();
+                    }
+                    catch (Exception) {
+                        sp_now = false;
+                        btn_sp.Text = "Connect";
+                        MessageBox.Show("Open COM Port Error", "Error");
+                    }
 
                 }
             }
@@ -213,7 +220,7 @@ namespace stm32gpu {
                 ushort crccom;
                 lplib send_cn = new lplib();
                 crccom = send_cn.crc16_compute(filedate, len - 2, 10);
-                if ((crccom & 0x0ff) != filedate[len - 2] && ((crccom >> 8) & 0x0ff) != filedate[len - 1]) {
+                if ((crccom & 0x0ff) != filedate[len - 2] || ((crccom >> 8) & 0x0ff) != filedate[len - 1]) {
                     fmtbshow.Invoke((EventHandler)(delegate {
                         fmtbshow.AppendText("CRC Error\r\n");
                     }));
@@ -450,6 +457,10 @@ namespace stm32gpu {
                     }
                     textBox1.Text = fname_one;
                     fname_one = textBox1.Text;
+                    if (!sp_now) {
+                        MessageBox.Show("No UART!", "Error");
+                        return;
+                    }
                     {
                         int len = 0;
                         Byte[] date = new Byte[10];
@@ -495,6 +506,10 @@ namespace stm32gpu {
                     }
                     textBox1.Text = fname_one;
                     fname_one = textBox1.Text;
+                    if (!sp_now) {
+                        MessageBox.Show("No UART!", "Error");
+                        return;
+                    }
 
                     OpenFileDialog fileDialog = new OpenFileDialog();
                     fileDialog.Title = "Select File";
@@ -508,7 +523,7 @@ namespace stm32gpu {
                         file_data_size = (int)fileInfo.Length;
                         sourcefilename = fileInfo.Name;
 
-                        string onfile = sourcelocalfilepath.Substring(sourcelocalfilepath.LastIndexOf("\\") + 1, sourcelocalfilepath.LastIndexOf(".") - (sourcelocalfilepath.LastIndexOf("\\") + 1));
+                        string onfile = Path.GetFileNameWithoutExtension(sourcelocalfilepath);
 
                         if ((sourcefilename.Length - onfile.Length) == 3) {
                             string fmsub = sourcefilename.Substring(onfile.Length, 3);
@@ -558,10 +573,10 @@ namespace stm32gpu {
                     }
 
                     if (rx_num == 10) {
-                        Byte[] datew = send_cn.lpuart_code_cmd(file_data, file_pack_size, 3, sourcefilename);
+                        file_data_brek = Math.Min(file_pack_size, file_data_size);
+                        Byte[] datew = send_cn.lpuart_code_cmd(file_data, file_data_brek, 3, sourcefilename);
                         int len1 = datew.Length;
-                        file_data_size_now = 240;
-                        file_data_brek = 240;
+                        file_data_size_now = file_data_brek;
                         fmProgressBar1.Maximum = file_data_size;
                         fmProgressBar1.Value = file_data_size_now;
                         time_user = 0;

@@ -330,7 +330,8 @@ namespace stm32gpu
 					int pic_index;
 					for(pic_index=0;pic_index<pic_path.Count;pic_index++){
 					    if(this.get_fname(pic_path[pic_index].ToString()).Equals(str3)){
-					    	Bitmap img = new Bitmap(pic_path[pic_index].ToString());
+					    	Size img;
+					    	using (Bitmap pic = new Bitmap(pic_path[pic_index].ToString())) img = pic.Size;
 							// Panel-picture objects (btype 3) must match the whole application
 							// size. Other objects must match their own w and h, otherwise 8 is
 							// returned.
@@ -508,6 +509,10 @@ namespace stm32gpu
 			byte[] data_fifo = new byte[52];
 		   	byte[] data_t;
 		   	byte[] tmp_data = System.Text.Encoding.Default.GetBytes(txt_send.Text);
+			if (tmp_data.Length >= data_fifo.Length){
+				this.txt_rx.Text = this.txt_rx.Text + "Error: Command longer than " + (data_fifo.Length - 1) + " bytes!\r\n";
+				return;
+			}
 			for (int i = 0; i < tmp_data.Length; i++){
 			    data_fifo[p] = tmp_data[i];
 			    p++;
@@ -518,7 +523,14 @@ namespace stm32gpu
 			
 			//////////////////////////////////////////////////////
 			// analyze the command
-			int q = str_cmd(txt_send.Text);
+			int q;
+			// A number that does not parse is "Not a valid value", as in the simulation.
+			try{
+				q = str_cmd(txt_send.Text);
+			}
+			catch(FormatException){
+				q = 12;
+			}
 			// The command is only sent to the module if it also applied cleanly to the local
 			// preview.
 			if(q>0){ // if error, then
@@ -542,7 +554,7 @@ namespace stm32gpu
 				btn_port.Text = "Disconnected";
 			}
 			else{
-				btn_port.Text = "Connected";
+				btn_port.Text = "Disconnected";
 				try{
 					sport.Open();
 				}
@@ -617,7 +629,7 @@ namespace stm32gpu
 				// The CRC covers everything except the last two bytes, with the low byte at
 				// bytes-2 and the high byte at bytes-1.
 				ushort Chksum_Calc = clib.crc16_compute(data_t, bytes-2, data_tmp_len);
-				if ((Chksum_Calc & 0xff) != data_t[bytes-2] &&
+				if ((Chksum_Calc & 0xff) != data_t[bytes-2] ||
 				    ((Chksum_Calc>>8) & 0xff) != data_t[bytes-1]){
 					txt_rx.Invoke(new System.EventHandler(delegate {
 						txt_rx.AppendText("CRC Error\r\n");
@@ -1562,6 +1574,7 @@ namespace stm32gpu
 		    	data_num += 4;
 		    	this.txt_rx.Text=this.txt_rx.Text +
 		    		pic_path[i]+",len="+w.ToString()+",w="+png_img.Width.ToString()+",h="+png_img.Height.ToString()+"\r\n";
+		    	png_img.Dispose();
 		    }
 		    for(int i=0;i<pic_path.Count;i++)
 		    {
@@ -1637,6 +1650,7 @@ namespace stm32gpu
 						}
 	    			}
 	    		}
+	    		img.Dispose();
 	    	}
 		   	// Offsets 18..21 hold the end of the picture section.
 		   	file_data[18] = (byte)((data_num) & 0xff);
@@ -1866,7 +1880,10 @@ namespace stm32gpu
 			btn_dfu.Enabled = false;
 			
 			q = dfu_file_2();
-			if(q > 0) return;
+			if(q > 0){
+				btn_dfu.Enabled = true;
+				return;
+			}
 			// AppFlashSize is compared divided by 8, so it is treated as megabits. For example,
 			// 128 allows up to 16 MiB.
 			if (file_data_size / 1048576.0f > lcd_resp_info.AppFlashSize / 8.0f) {

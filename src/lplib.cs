@@ -9,9 +9,8 @@ namespace stm32gpu
         {
             string m_str;
             m_str = str;
-            // A leading "#" is optional; an empty str throws here because Substring(0, 1) needs at
-            // least one character.
-            if (str.Substring(0, 1).Equals("#"))
+            // A leading "#" is optional; an empty str is no colour.
+            if (str.StartsWith("#"))
                 m_str = str.Substring(1, str.Length - 1);
 
             return System.Text.RegularExpressions.Regex.IsMatch(m_str, "^[0-9A-Fa-f]+$");

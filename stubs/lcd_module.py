@@ -58,7 +58,11 @@ class Module:
         self.download = None     # file being read through 1/5
 
     def send(self, kind, payload=b''):
-        self.queue.append(frame(kind, payload))
+        out = frame(kind, payload)
+        if kind == self.args.bad_crc:
+            # Line noise on this one reply: only the CRC's high byte is wrong.
+            out, self.args.bad_crc = out[:-1] + bytes([out[-1] ^ 0xFF]), None
+        self.queue.append(out)
 
     def path(self, name):
         name = name.decode('latin-1').rstrip('\0')
@@ -192,6 +196,7 @@ def main():
     ap.add_argument('--drive', default='lcd_drive', help='folder that plays the drive 0:')
     ap.add_argument('--image', default='lcd_image.bin', help='where an uploaded project image is kept')
     ap.add_argument('--firmware', default='lcd_firmware.bin', help='where an uploaded firmware is kept')
+    ap.add_argument('--bad-crc', type=int, help='send the first reply of this frame type with its CRC high byte wrong')
     args = ap.parse_args()
     os.makedirs(args.drive, exist_ok=True)
 

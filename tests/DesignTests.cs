@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -44,6 +45,28 @@ namespace stm32gpu.Tests
 				Assert.Equal(new[] { "main", "page2" }, g.Do(() => g.Find<ListBox>(mf, "lb_pages").Items.Cast<string>().ToArray()));
 				Assert.Single(g.Do(() => g.Find<ListBox>(mf, "lb_fonts").Items.Cast<string>().ToArray()));
 				Assert.Single(g.Do(() => g.Find<ListBox>(mf, "lb_pictures").Items.Cast<string>().ToArray()));
+
+				// A font whose header also holds a tag the loader does not know still lets the project open.
+				List<byte> odd = File.ReadAllBytes(Path.Combine(dir, "blk.zk")).ToList();
+				odd.InsertRange(6, new byte[] { 0x15, 1, 0 });
+				odd[4] = (byte)(odd[4] + 3);
+				File.WriteAllBytes(Path.Combine(dir, "odd.zk"), odd.ToArray());
+				g.Do(() => { mf.Font_sendTo("odd", SystemFonts.DefaultFont, SystemFonts.DefaultFont, 16); mf.SaveProject(b); });
+				Assert.True(g.Start(() => { mf.OpenProject(b); return 0; }).Wait(10000), "the project with the odd font opens");
+				Assert.Equal(2, g.Do(() => g.Find<ListBox>(mf, "lb_fonts").Items.Count));
+			}
+		}
+
+		[Fact]
+		public void APageWithoutABackgroundStillDrawsItsWidgets()
+		{
+			using (Gui g = new Gui(() => new MainForm()))
+			{
+				MainForm mf = (MainForm)g.Root;
+				g.Do(() => { mf.AddWidget(arr_key.objType_Button); mf.ShowPage("main"); mf.SetAttribute("type", "2"); mf.ShowPage("main"); });
+				Assert.Equal("2", Attr(g, "type"));
+				Bitmap shown = g.Do(() => new Bitmap(g.Find<PictureBox>(mf, "pic_design").Image));
+				Assert.Equal(Color.Silver.ToArgb(), shown.GetPixel(50, 25).ToArgb());
 			}
 		}
 
@@ -162,6 +185,10 @@ namespace stm32gpu.Tests
 					mf.AddWidget(arr_key.objType_Label);
 					mf.SetAttribute("y", "60");
 					mf.SetAttribute("str_font", Path.Combine(dir, "blk.zk"));
+					mf.AddWidget(arr_key.objType_SlideBar);              // sld1 on main, 50..100, its knob 40 of its 120 px
+					mf.SetAttribute("y", "90");
+					mf.SetAttribute("align", "50");
+					mf.SetAttribute("downe", "lab1.str=Hi");
 					mf.AddPage("page2");
 					mf.AddWidget(arr_key.objType_Button);                // btn1 on page2: release sets lab1's text
 					mf.SetAttribute("upe", "form main\r\nlab1.str=Bye");
@@ -180,7 +207,29 @@ namespace stm32gpu.Tests
 				Gui.Xdotool(string.Format("mousemove {0} {1} click 1", o.X + 50, o.Y + 25));
 				lcd.WaitLog("cmd lab1.str=Bye");
 				Gui.Until(() => g.Do(() => sim.ui_fname_now) == "main", 10, "main again");
+
+				// A click beside every widget runs no code; one in the slider's middle sets it to 75 and draws the knob there.
+				Gui.Xdotool(string.Format("mousemove {0} {1} click 1", o.X + 150, o.Y + 50));
+				Gui.Xdotool(string.Format("mousemove {0} {1} click 1", o.X + 70, o.Y + 102));
+				lcd.WaitLog("cmd lab1.str=Hi");
+				Assert.Equal(1, lcd.Count("cmd lab1.str=Bye"));
+				Gui.Until(() => g.Do(() => new Bitmap(screen.Image).GetPixel(70, 102).ToArgb()) == Color.Green.ToArgb(), 10, "the knob in the middle");
 				Assert.NotEqual(before, g.Do(() => DeviceTests.Pixels(screen.Image)));
+			}
+		}
+
+		[Fact]
+		public void SimulationWithoutAProjectTakesClicksAndWithoutARateDoesNotConnect()
+		{
+			using (LcdModule lcd = new LcdModule())
+			using (Gui g = new Gui(() => new Simulation("", lcd.Port, "1234", 160, 120, false)))
+			{
+				Simulation sim = (Simulation)g.Root;
+				Point o = g.Do(() => g.Find<PictureBox>(sim, "sim_pic_run").PointToScreen(Point.Empty));
+				Gui.Xdotool(string.Format("mousemove {0} {1} click 1", o.X + 50, o.Y + 25));
+				g.Click(sim, "btn_port");
+				g.DismissMessage();
+				Assert.Equal("Connect", g.TextOf(sim, "btn_port"));
 			}
 		}
 	}

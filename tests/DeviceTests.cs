@@ -83,6 +83,14 @@ namespace stm32gpu.Tests
 				lcd.WaitLog("cmd btn1.str=Hi");
 				Assert.NotEqual(before, g.Do(() => Pixels(preview.Image)));
 
+				// A command longer than its frame's buffer and a size that is no number are refused.
+				foreach (var c in new[] { Tuple.Create("btn1.str=" + new string('x', 60), "Error: Command longer than 51 bytes!"), Tuple.Create("btn1.w=abc", "Error: Not a valid value!") })
+				{
+					g.Do(() => { g.Find<TextBox>(run, "txt_rx").Text = ""; g.Find<TextBox>(run, "txt_send").Text = c.Item1; });
+					g.Click(run, "btn_send");
+					Gui.Until(() => g.TextOf(run, "txt_rx").Contains(c.Item2), 10, c.Item2);
+				}
+
 				// A click on the preview names the shown page's object, after Show Page and after a typed form.
 				Func<string> click = () =>
 				{
@@ -115,12 +123,30 @@ namespace stm32gpu.Tests
 				Gui.Until(() => !g.Do(() => g.Find<Button>(g.Root, "btn_dfu").Enabled), 10, "upload disabled");
 			}
 		}
-			[Fact]
+
+		[Fact]
+		public void AReplyWithOneWrongChecksumByteIsRefused()
+		{
+			using (LcdModule lcd = new LcdModule(160, 120, "--bad-crc 14"))
+			using (Gui g = new Gui(() => new baudrateSet("", lcd.Port, "115200", 160, 120, false)))
+			{
+				Gui.Until(() => g.TextOf(g.Root, "txt_rx").Contains("CRC Error"), 30, "the rate reply refused");
+			}
+			using (LcdModule lcd = new LcdModule(160, 120, "--bad-crc 21"))
+			using (Gui g = new Gui(() => new gpu_run("", lcd.Port, "115200", 160, 120, false)))
+			{
+				Gui.Until(() => g.TextOf(g.Root, "txt_rx").Contains("CRC Error"), 30, "the info reply refused");
+				Assert.DoesNotContain("Resolution Matched", g.TextOf(g.Root, "txt_rx"));
+			}
+		}
+
+		[Fact]
 		public void FirmwareUpdateSendsTheWholeFile()
 		{
 			string dir = Gui.TempDir();
-			byte[] fw = Enumerable.Range(0, 1000).Select(i => (byte)(i * 7)).ToArray();
+			byte[] fw = Enumerable.Range(0, 70000).Select(i => (byte)(i * 7)).ToArray();
 			File.WriteAllBytes(Path.Combine(dir, "fw.bin"), fw);
+			File.WriteAllBytes(Path.Combine(dir, "small.bin"), fw.Take(100).ToArray());
 			using (LcdModule lcd = new LcdModule())
 			using (Gui g = new Gui(() => new MainForm()))
 			{
@@ -131,8 +157,14 @@ namespace stm32gpu.Tests
 				Gui.Until(() => g.TextOf(dfu, "fmtbshow").Contains("Connected!"), 30, "connected");
 				g.Do(() => g.Find<TextBox>(dfu, "txt_path").Text = Path.Combine(dir, "fw.bin"));
 				g.Click(dfu, "btn_dfu");
-				lcd.WaitLog("firmware 1000 of 1000 bytes");
+				lcd.WaitLog("firmware 70000 of 70000 bytes");
 				Assert.Equal(fw, File.ReadAllBytes(Path.Combine(lcd.Dir, "firmware.bin")));
+
+				// A firmware shorter than one packet goes as that one packet.
+				g.Do(() => g.Find<TextBox>(dfu, "txt_path").Text = Path.Combine(dir, "small.bin"));
+				g.Click(dfu, "btn_dfu");
+				lcd.WaitLog("firmware 100 of 100 bytes");
+				Assert.Equal(fw.Take(100).ToArray(), File.ReadAllBytes(Path.Combine(lcd.Dir, "firmware.bin")));
 			}
 		}
 
@@ -143,6 +175,7 @@ namespace stm32gpu.Tests
 			byte[] hello = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
 			byte[] up = Enumerable.Range(0, 300).Select(i => (byte)(i * 3)).ToArray();
 			File.WriteAllBytes(Path.Combine(dir, "up.bin"), up);
+			File.WriteAllBytes(Path.Combine(dir, "tiny"), up.Take(100).ToArray());
 			Directory.CreateDirectory(Path.Combine(dir, "local"));
 			using (LcdModule lcd = new LcdModule())
 			using (Gui g = new Gui(() => new MainForm()))
@@ -166,20 +199,20 @@ namespace stm32gpu.Tests
 				Assert.Equal(hello, File.ReadAllBytes(Path.Combine(dir, "local", "hello.txt")));
 
 				// Upload File to the drive's root, then into a listed folder; the new node sits under the folder.
-				Action<TreeNode, string> upload = (folder, stored) =>
+				Action<TreeNode, string, string> upload = (folder, file, stored) =>
 				{
 					g.Do(() => tree.SelectedNode = folder);
 					g.Start(() => { tree.ContextMenuStrip.Items["fmadd_Item"].PerformClick(); return 0; });
 					Gui.Until(() => g.Do(() => Application.OpenForms.OfType<FileDialog>().Any() || Application.OpenForms.Count > 2), 30, "the file dialog");
 					System.Threading.Thread.Sleep(500);
-					Gui.Xdotool("type --delay 20 " + Path.Combine(dir, "up.bin"));
+					Gui.Xdotool("type --delay 20 " + Path.Combine(dir, file));
 					Gui.Xdotool("key Return");
 					lcd.WaitLog("stored " + Path.Combine(lcd.Drive, stored));
-					Assert.Equal(up, File.ReadAllBytes(Path.Combine(lcd.Drive, stored)));
+					Assert.Equal(File.ReadAllBytes(Path.Combine(dir, file)), File.ReadAllBytes(Path.Combine(lcd.Drive, stored)));
 				};
-				upload(g.Do(() => tree.Nodes[0]), "up.bin");
+				upload(g.Do(() => tree.Nodes[0]), "up.bin", "up.bin");
 				TreeNode pics = node("pics");
-				upload(pics, "pics/up.bin");
+				upload(pics, "up.bin", "pics/up.bin");
 				TreeNode added = g.Do(() => pics.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "up.bin"));
 				Assert.NotNull(added);
 
@@ -190,6 +223,30 @@ namespace stm32gpu.Tests
 				Assert.False(File.Exists(Path.Combine(lcd.Drive, "pics", "up.bin")));
 				Assert.True(File.Exists(Path.Combine(lcd.Drive, "up.bin")));
 				Gui.Until(() => g.Do(() => added.TreeView == null), 10, "the deleted node gone");
+
+				// A file shorter than one packet, with no extension, goes as that one packet.
+				upload(g.Do(() => tree.Nodes[0]), "tiny", "tiny");
+			}
+		}
+
+		[Fact]
+		public void FileManagerWithoutAPortSaysSoAndChangesNothing()
+		{
+			using (Gui g = new Gui(() => new file_down(false, "")))
+			{
+				file_down fm = (file_down)g.Root;
+				TreeView tree = g.Find<TreeView>(fm, "fmtreeview");
+				g.Click(fm, "btn_sp");
+				Assert.Equal("Error", g.DismissMessage());
+				Assert.Equal("Connect", g.TextOf(fm, "btn_sp"));
+				TreeNode file = g.Do(() => { TreeNode n = new TreeNode("a.bin"); n.ImageIndex = 1; tree.Nodes[0].Nodes.Add(n); return n; });
+				foreach (var c in new[] { Tuple.Create(file, "fmdel_Item"), Tuple.Create(g.Do(() => tree.Nodes[0]), "fmadd_Item") })
+				{
+					g.Do(() => tree.SelectedNode = c.Item1);
+					g.Start(() => { tree.ContextMenuStrip.Items[c.Item2].PerformClick(); return 0; });
+					Assert.Equal("Error", g.DismissMessage());
+				}
+				Assert.Equal(new[] { "a.bin" }, g.Do(() => tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
 			}
 		}
 
@@ -206,6 +263,9 @@ namespace stm32gpu.Tests
 				create_font cf = g.Form<create_font>();
 				Assert.Equal("us-ascii", g.TextOf(cf, "cb_font_type"));
 				Assert.Equal("16", g.TextOf(cf, "cb_fonth"));
+				g.Do(() => g.Find<TextBox>(cf, "tb_fontname").Text = "a/b");
+				g.Click(cf, "btn_fontcreate");
+				g.DismissMessage();
 				g.Do(() => g.Find<TextBox>(cf, "tb_fontname").Text = "f16");
 				g.Click(cf, "btn_fontcreate");
 				Gui.Until(() => g.Do(() => g.Find<ListBox>(mf, "lb_fonts").Items.Cast<string>().Any(f => f.StartsWith(path + ";"))), 60, "the font in the project");

@@ -131,12 +131,12 @@ namespace stm32gpu.Tests
 		readonly Process p;
 		readonly List<string> lines = new List<string>();
 
-		public LcdModule(int width = 160, int height = 120)
+		public LcdModule(int width = 160, int height = 120, string options = "")
 		{
 			string stub = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(stub, "stubs", "lcd_module.py"))) stub = Path.GetDirectoryName(stub);
-			ProcessStartInfo si = new ProcessStartInfo("python3", string.Format("-u {0} --port {1} --width {2} --height {3} --drive {4}/drive --image {4}/image.bin --firmware {4}/firmware.bin",
-				Path.Combine(stub, "stubs", "lcd_module.py"), Port, width, height, Dir));
+			ProcessStartInfo si = new ProcessStartInfo("python3", string.Format("-u {0} --port {1} --width {2} --height {3} --drive {4}/drive --image {4}/image.bin --firmware {4}/firmware.bin {5}",
+				Path.Combine(stub, "stubs", "lcd_module.py"), Port, width, height, Dir, options));
 			si.UseShellExecute = false;
 			si.RedirectStandardOutput = true;
 			p = Process.Start(si);
@@ -152,6 +152,11 @@ namespace stm32gpu.Tests
 			string found = null;
 			Gui.Until(() => { lock (lines) return (found = lines.FirstOrDefault(l => l.Contains(text))) != null; }, seconds, "module log: " + text);
 			return found;
+		}
+
+		public int Count(string text)
+		{
+			lock (lines) return lines.Count(l => l.Contains(text));
 		}
 
 		public void Dispose()
