@@ -226,6 +226,7 @@ namespace stm32gpu.Tests
 
 				// A file shorter than one packet, with no extension, goes as that one packet.
 				upload(g.Do(() => tree.Nodes[0]), "tiny", "tiny");
+				Gui.Until(() => g.TextOf(fm, "fmtbshow").Contains("Close:CLOCE OK,size:100"), 10, "the module's close reply");
 			}
 		}
 
