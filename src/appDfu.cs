@@ -164,11 +164,11 @@ public class appDfu: Form
 		// equals the array length. Searching starts and ends at this index.
 		while (index_str_baudrate < gpu_run.str_baudrate.Length)
 		{
-			if (gpu_run.str_baudrate[(int)index_str_baudrate].Equals(port_rate))
+			if (gpu_run.str_baudrate[index_str_baudrate].Equals(port_rate))
 			{
 				break;
 			}
-			index_str_baudrate = checked((byte)(index_str_baudrate + 1u));
+			index_str_baudrate++;
 		}
 		index_str_baudrate_new = index_str_baudrate;
 	}
@@ -202,22 +202,22 @@ public class appDfu: Form
 		timer2.Enabled = false;
 		if (sport.IsOpen)
 		{
-			lplib lplib = new lplib();
-			byte[] array = new byte[1]
+			lplib clib = new lplib();
+			byte[] par = new byte[1]
 			{
 				index_str_baudrate
 			};
-			byte[] array2 = lplib.lpuart_code_cmd(14, array, 1);
-			lcdBaudrateCmd_fifo_len = array2.Length;
-			for (int i = 0; i < lcdBaudrateCmd_fifo_len; i = checked(i + 1))
+			byte[] cmd = clib.lpuart_code_cmd(14, par, 1);
+			lcdBaudrateCmd_fifo_len = cmd.Length;
+			for (int i = 0; i < lcdBaudrateCmd_fifo_len; i++)
 			{
-				lcdBaudrateCmd_fifo[i] = array2[i];
+				lcdBaudrateCmd_fifo[i] = cmd[i];
 			}
 			// The first probe goes out at the rate given by index_str_baudrate. Timer2 then steps
 			// through the other rates, and the same command frame is reused for each one.
-			sport.BaudRate = int.Parse(gpu_run.str_baudrate[(int)index_str_baudrate]);
+			sport.BaudRate = int.Parse(gpu_run.str_baudrate[index_str_baudrate]);
 			sport.Write(lcdBaudrateCmd_fifo, 0, lcdBaudrateCmd_fifo_len);
-			fmtbshow.AppendText("try baudrate: " + gpu_run.str_baudrate[(int)index_str_baudrate] + "\r\n");
+			fmtbshow.AppendText("try baudrate: " + gpu_run.str_baudrate[index_str_baudrate] + "\r\n");
 			changeLCDbaud_up = 1;
 			baudCheck_en = true;
 			baudCheck_time = 0;
@@ -233,7 +233,7 @@ public class appDfu: Form
 	{
 		if (!setBaudrateSuccess)
 		{
-			fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs w)
+			fmtbshow.Invoke(new EventHandler(delegate
 			{
 				fmtbshow.AppendText("LCD Communication Error!!!\r\n");
 			}));
@@ -241,9 +241,8 @@ public class appDfu: Form
 			Close();
 			return;
 		}
-		int num = 0;
-		byte[] array = new byte[4];
-		lplib lplib = new lplib();
+		byte[] par = new byte[4];
+		lplib clib = new lplib();
 		if (!System.IO.File.Exists(txt_path.Text))
 		{
 			fmtbshow.AppendText("File does not exist!");
@@ -252,18 +251,17 @@ public class appDfu: Form
 		dfu_file(txt_path.Text);
 		// The file length goes out as 4 bytes, least significant first. For example, 70000 becomes
 		// 0x70, 0x11, 0x01, 0x00.
-		array[0] = checked((byte)(file_data_size & 0xFF));
-		array[1] = checked((byte)((file_data_size >> 8) & 0xFF));
-		array[2] = checked((byte)((file_data_size >> 16) & 0xFF));
-		array[3] = checked((byte)(file_data_size >> 24));
-		byte[] array2 = lplib.lpuart_code_cmd(30, array, 4);
-		num = array2.Length;
+		par[0] = (byte)(file_data_size & 0xFF);
+		par[1] = (byte)((file_data_size >> 8) & 0xFF);
+		par[2] = (byte)((file_data_size >> 16) & 0xFF);
+		par[3] = (byte)(file_data_size >> 24);
+		byte[] cmd = clib.lpuart_code_cmd(30, par, 4);
 		if (!sport.IsOpen)
 		{
 			MessageBox.Show("No UART!", "Error");
 			return;
 		}
-		sport.Write(array2, 0, num);
+		sport.Write(cmd, 0, cmd.Length);
 		dfu_cmd = false;
 		timer1.Enabled = true;
 		dfu_up = 1;
@@ -279,18 +277,16 @@ public class appDfu: Form
 	{
 		if (!dfu_cmd)
 		{
-			int num = 0;
-			lplib lplib = new lplib();
-			byte[] array = new byte[4];
-			array[0] = checked((byte)(file_data_size & 0xFF));
-			array[1] = checked((byte)((file_data_size >> 8) & 0xFF));
-			array[2] = checked((byte)((file_data_size >> 16) & 0xFF));
-			array[3] = checked((byte)(file_data_size >> 24));
-			byte[] array2 = lplib.lpuart_code_cmd(30, array, 4);
-			num = array2.Length;
+			lplib clib = new lplib();
+			byte[] par = new byte[4];
+			par[0] = (byte)(file_data_size & 0xFF);
+			par[1] = (byte)((file_data_size >> 8) & 0xFF);
+			par[2] = (byte)((file_data_size >> 16) & 0xFF);
+			par[3] = (byte)(file_data_size >> 24);
+			byte[] cmd = clib.lpuart_code_cmd(30, par, 4);
 			if (sport.IsOpen)
 			{
-				sport.Write(array2, 0, num);
+				sport.Write(cmd, 0, cmd.Length);
 			}
 		}
 		else
@@ -306,7 +302,7 @@ public class appDfu: Form
 	{
 		System.IO.FileStream fileStream = new System.IO.FileStream(send_file_path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 		System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(fileStream);
-		file_data_size = checked((int)fileStream.Length);
+		file_data_size = (int)fileStream.Length;
 		binaryReader.BaseStream.Seek(0L, System.IO.SeekOrigin.Begin);
 		file_data = binaryReader.ReadBytes(file_data_size);
 		binaryReader.Close();
@@ -322,7 +318,7 @@ public class appDfu: Form
 	/// </summary>
 	private void SportDataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
 	{
-		ushort num = 10;
+		ushort crc_init = 10;
 		if (!setBaudrateSuccess)
 		{
 			// During the handshake the delay is longer. During packet transfer it is the shortest,
@@ -335,7 +331,7 @@ public class appDfu: Form
 		}
 		else
 		{
-			System.Threading.Thread.Sleep(gpu_run.serialReceiveBuff_Time[(int)index_str_baudrate]);
+			System.Threading.Thread.Sleep(gpu_run.serialReceiveBuff_Time[index_str_baudrate]);
 		}
 		int bytesToRead = sport.BytesToRead;
 		if (bytesToRead == 0)
@@ -344,53 +340,53 @@ public class appDfu: Form
 		}
 		if (bytesToRead < 8)
 		{
-			fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs h)
+			fmtbshow.Invoke(new EventHandler(delegate
 			{
 				fmtbshow.AppendText("Data length " + bytesToRead + " shorter than 8.\r\n");
 			}));
 			return;
 		}
-		byte[] array = new byte[bytesToRead];
-		sport.Read(array, 0, bytesToRead);
+		byte[] data = new byte[bytesToRead];
+		sport.Read(data, 0, bytesToRead);
 		// Total length must equal payload length plus 9 bytes of framing. For example, a 1-byte
 		// payload gives a 10-byte frame, which matches ReceivedBytesThreshold = 10.
-		if (array[6] != checked(bytesToRead - 9))
+		if (data[6] != bytesToRead - 9)
 		{
-			fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs i)
+			fmtbshow.Invoke(new EventHandler(delegate
 			{
-				fmtbshow.AppendText("Wrong Data Length:" + array[6] + ", received" + bytesToRead + "\r\n");
+				fmtbshow.AppendText("Wrong Data Length:" + data[6] + ", received" + bytesToRead + "\r\n");
 			}));
 		}
 		else
 		{
-			if (array[0] != 70 || array[1] != 69 || array[2] != 76 || array[3] != 80)
+			if (data[0] != 'F' || data[1] != 'E' || data[2] != 'L' || data[3] != 'P')
 			{
 				return;
 			}
-			int num2 = array[6];
-			lplib lplib = new lplib();
-			ushort num3 = lplib.crc16_compute(array, checked(bytesToRead - 2), num);
-			if ((num3 & 0xFF) != array[checked(bytesToRead - 2)] || (num3 >> 8 & 0xFF) != array[checked(bytesToRead - 1)])
+			int pkg_len = data[6];
+			lplib clib = new lplib();
+			ushort crc = clib.crc16_compute(data, bytesToRead - 2, crc_init);
+			if ((crc & 0xFF) != data[bytesToRead - 2] || (crc >> 8 & 0xFF) != data[bytesToRead - 1])
 			{
-				fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs s)
+				fmtbshow.Invoke(new EventHandler(delegate
 				{
 					fmtbshow.AppendText("CRC Error\r\n");
 				}));
 			}
 			else if (changeLCDbaud_up == 1)
 			{
-				if (array[5] != 14)
+				if (data[5] != 14)
 				{
 					return;
 				}
-				if (array[checked(6 + num2)] == 0)
+				if (data[6 + pkg_len] == 0)
 				{
 					sport.BaudRate = int.Parse(port_rate);
 					changeLCDbaud_up = 2;
 				}
 				else
 				{
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs w)
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
 						fmtbshow.AppendText("LCD Module Responds - Command Return Error!!\r\n");
 					}));
@@ -401,63 +397,60 @@ public class appDfu: Form
 			}
 			else if (changeLCDbaud_up == 2)
 			{
-				if (array[5] != 15)
+				if (data[5] != 15)
 				{
 					return;
 				}
 				// The module must report the index of port_rate. After a match, command 15 with 0
 				// confirms the rate; after a mismatch, command 15 with 1 is sent, and Start stays
 				// disabled.
-				if (array[checked(6 + num2)] == index_str_baudrate)
+				if (data[6 + pkg_len] == index_str_baudrate)
 				{
-					byte[] array2 = new byte[1];
-					array2[0] = 0;
-					byte[] array3 = lplib.lpuart_code_cmd(15, array2, 1);
-					num2 = array3.Length;
+					byte[] par = new byte[1];
+					par[0] = 0;
+					byte[] cmd = clib.lpuart_code_cmd(15, par, 1);
 					changeLCDbaud_up = 0;
 					setBaudrateSuccess = true;
-					sport.Write(array3, 0, num2);
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs x)
+					sport.Write(cmd, 0, cmd.Length);
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
-						fmtbshow.AppendText("Connected! LCD Module Baudrate was " + gpu_run.str_baudrate[(int)index_str_baudrate_new] + "\r\nNow is " + port_rate + "\r\n");
+						fmtbshow.AppendText("Connected! LCD Module Baudrate was " + gpu_run.str_baudrate[index_str_baudrate_new] + "\r\nNow is " + port_rate + "\r\n");
 					}));
-					btn_dfu.Invoke(new EventHandler(delegate(object c, EventArgs y)
+					btn_dfu.Invoke(new EventHandler(delegate
 					{
 						btn_dfu.Enabled = true;
 					}));
 				}
 				else
 				{
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs cc)
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
 						fmtbshow.AppendText("LCD Module Responds - Baudrate Set Error!!\r\n");
 					}));
-					byte[] array4 = new byte[1];
-					array4[0] = 1;
-					byte[] array5 = lplib.lpuart_code_cmd(15, array4, 1);
-					num2 = array5.Length;
+					byte[] par = new byte[1];
+					par[0] = 1;
+					byte[] cmd = clib.lpuart_code_cmd(15, par, 1);
 					changeLCDbaud_up = 0;
 					setBaudrateSuccess = false;
-					sport.Write(array5, 0, num2);
+					sport.Write(cmd, 0, cmd.Length);
 				}
 			}
 			else if (dfu_up == 1)
 			{
-				fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs cd)
+				fmtbshow.Invoke(new EventHandler(delegate
 				{
 					fmtbshow.AppendText("Updating Firmware...\r\n");
 				}));
-				if (array[5] != 30)
+				if (data[5] != 30)
 				{
 					return;
 				}
 				// The first packet carries file_pack_size (240) bytes taken from the start of
 				// file_data, or the whole file when it is shorter.
 				file_data_brek = Math.Min(file_pack_size, file_data_size);
-				byte[] array6 = lplib.lpuart_code_cmd(31, file_data, file_data_brek);
-				num2 = array6.Length;
+				byte[] cmd = clib.lpuart_code_cmd(31, file_data, file_data_brek);
 				file_data_size_now = file_data_brek;
-				fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs ce)
+				fmtbshow.Invoke(new EventHandler(delegate
 				{
 					fmProgressBar1.Maximum = file_data_size;
 					fmProgressBar1.Value = file_data_size_now;
@@ -469,38 +462,38 @@ public class appDfu: Form
 				// The port is set to firmwareUpdate_Default_Baudrate for the packet stream and is
 				// set back to port_rate once command 32 has been sent.
 				sport.BaudRate = firmwareUpdate_Default_Baudrate;
-				sport_send(array6, 0, num2);
+				sport_send(cmd, 0, cmd.Length);
 				send_fifo_time = 0;
 			}
 			else
 			{
 				if (dfu_up != 2)
 				{
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs cn)
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
-						fmtbshow.AppendText("RES:" + array[0] + array[1] + "\r\n");
+						fmtbshow.AppendText("RES:" + data[0] + data[1] + "\r\n");
 					}));
 					return;
 				}
-				if (array[5] != 31)
+				if (data[5] != 31)
 				{
 					return;
 				}
 				// Status 1 rolls file_data_size_now back by the last packet length, so the same
 				// bytes are sent again. Status 0 keeps the advance that was made when the packet
 				// was built.
-				if (array[7] == 1)
+				if (data[7] == 1)
 				{
-					file_data_size_now = checked(file_data_size_now - file_data_brek);
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs cf)
+					file_data_size_now = file_data_size_now - file_data_brek;
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
 						fmProgressBar1.Value = file_data_size_now;
 						tbtimeuser.Text = "Time:" + time_user.ToString("0.0") + "S";
 					}));
 				}
-				else if (array[7] == 0)
+				else if (data[7] == 0)
 				{
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs cg)
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
 						fmProgressBar1.Value = file_data_size_now;
 						tbtimeuser.Text = "Time:" + time_user.ToString("0.0") + "S";
@@ -511,15 +504,14 @@ public class appDfu: Form
 				// 240, 240, then 40.
 				if (file_data_size_now == file_data_size)
 				{
-					byte[] array8 = lplib.lpuart_code_cmd(32);
-					num2 = array8.Length;
+					byte[] cmd_end = clib.lpuart_code_cmd(32);
 					// The pause before command 32 gives the module time before the finish command
 					// is sent.
 					System.Threading.Thread.Sleep(500);
-					sport_send(array8, 0, num2);
+					sport_send(cmd_end, 0, cmd_end.Length);
 					sport.BaudRate = int.Parse(port_rate);
 					timer1.Enabled = false;
-					fmtbshow.Invoke(new EventHandler(delegate(object c, EventArgs ch)
+					fmtbshow.Invoke(new EventHandler(delegate
 					{
 						fmProgressBar1.Value = file_data_size_now;
 						tbtimeuser.Text = "Time:" + time_user.ToString("0.0") + "S";
@@ -529,28 +521,27 @@ public class appDfu: Form
 					}));
 					return;
 				}
-				byte[] array9 = new byte[260];
-				if (checked(file_data_size_now + 240) > file_data_size)
+				byte[] pack = new byte[260];
+				if (file_data_size_now + 240 > file_data_size)
 				{
-					file_data_brek = checked(file_data_size - file_data_size_now);
-					for (int i = 0; i < file_data_brek; i = checked(i + 1))
+					file_data_brek = file_data_size - file_data_size_now;
+					for (int i = 0; i < file_data_brek; i++)
 					{
-						array9[i] = file_data[checked(file_data_size_now + i)];
+						pack[i] = file_data[file_data_size_now + i];
 					}
-					file_data_size_now = checked(file_data_size_now + file_data_brek);
+					file_data_size_now = file_data_size_now + file_data_brek;
 				}
 				else
 				{
-					for (int j = 0; j < file_pack_size; j = checked(j + 1))
+					for (int j = 0; j < file_pack_size; j++)
 					{
-						array9[j] = file_data[checked(file_data_size_now + j)];
+						pack[j] = file_data[file_data_size_now + j];
 					}
 					file_data_brek = file_pack_size;
-					file_data_size_now = checked(file_data_size_now + file_pack_size);
+					file_data_size_now = file_data_size_now + file_pack_size;
 				}
-				byte[] array10 = lplib.lpuart_code_cmd(31, array9, file_data_brek);
-				num2 = array10.Length;
-				sport_send(array10, 0, num2);
+				byte[] cmd = clib.lpuart_code_cmd(31, pack, file_data_brek);
+				sport_send(cmd, 0, cmd.Length);
 			}
 		}
 	}
@@ -573,9 +564,9 @@ public class appDfu: Form
 	private void sport_send(byte[] data, int offest, int len)
 	{
 		send_fifo_len = len;
-		for (int i = 0; i < len; i = checked(i + 1))
+		for (int i = 0; i < len; i++)
 		{
-			send_fifo[i] = data[checked(offest + i)];
+			send_fifo[i] = data[offest + i];
 		}
 		sport.Write(data, offest, len);
 		send_en = true;
@@ -592,7 +583,7 @@ public class appDfu: Form
 		time_user += 0.1f;
 		if (send_en)
 		{
-			send_fifo_time = checked(send_fifo_time + 1);
+			send_fifo_time++;
 			if (send_fifo_time > 99)
 			{
 				sport.Write(send_fifo, 0, send_fifo_len);
@@ -627,10 +618,10 @@ public class appDfu: Form
 	{
 		if (baudCheck_en)
 		{
-			baudCheck_time = checked(baudCheck_time + 1);
+			baudCheck_time++;
 			if (baudCheck_time > 10)
 			{
-				index_str_baudrate_new = checked((byte)(index_str_baudrate_new + 1u));
+				index_str_baudrate_new++;
 				index_str_baudrate_new = ((index_str_baudrate_new < gpu_run.str_baudrate.Length) ? index_str_baudrate_new : ((byte)0));
 				if (index_str_baudrate_new == index_str_baudrate)
 				{
@@ -640,9 +631,9 @@ public class appDfu: Form
 				}
 				else
 				{
-					sport.BaudRate = int.Parse(gpu_run.str_baudrate[(int)index_str_baudrate_new]);
+					sport.BaudRate = int.Parse(gpu_run.str_baudrate[index_str_baudrate_new]);
 					sport.Write(lcdBaudrateCmd_fifo, 0, lcdBaudrateCmd_fifo_len);
-					fmtbshow.AppendText("try baudrate: " + gpu_run.str_baudrate[(int)index_str_baudrate_new] + "\r\n");
+					fmtbshow.AppendText("try baudrate: " + gpu_run.str_baudrate[index_str_baudrate_new] + "\r\n");
 				}
 				baudCheck_time = 0;
 			}
