@@ -192,7 +192,7 @@ namespace stm32gpu
 		this.lb_port.Text = sport.PortName + "-" + this.port_rate;
 		gpu_pic_run.BackColor = Color.Transparent;
 
-			this.Height = btn_send.Top + btn_send.Height + btn_send.Height + lcdInfoDataLen;
+			this.Height = btn_send.Top + btn_send.Height + btn_send.Height + 10;
 			if (file_path.Equals(""))
 			{
 			}
@@ -273,7 +273,7 @@ namespace stm32gpu
 			}
 			// The not-found value is 10, which is also the index of "Wrong alignment code" in
 			// str_cmd_err_code. str_cmd returns it unchanged.
-			return lcdInfoDataLen;
+			return 10;
 		}
 		
 		/// <summary>
@@ -472,7 +472,7 @@ namespace stm32gpu
 					break;
 				case "align":
 					int ni = find_str_align(str3);
-					if(ni==lcdInfoDataLen) return lcdInfoDataLen;
+					if(ni==10) return 10;
 					str3 = ((int)ni).ToString();
 					
 					break;
@@ -573,7 +573,7 @@ namespace stm32gpu
 		private bool setBaudrateSuccess = false;
 		void SportDataReceived(object sender, SerialDataReceivedEventArgs e)
 		{
-			ushort data_tmp_len = lcdInfoDataLen;
+			ushort crc_init = 10;
 			
 			// Until the baud is settled, the longest wait (the 2400 value) is used. During an
 			// upload there is no wait, so packet replies are handled at once.
@@ -628,7 +628,7 @@ namespace stm32gpu
 				lplib clib = new lplib();
 				// The CRC covers everything except the last two bytes, with the low byte at
 				// bytes-2 and the high byte at bytes-1.
-				ushort Chksum_Calc = clib.crc16_compute(data_t, bytes-2, data_tmp_len);
+				ushort Chksum_Calc = clib.crc16_compute(data_t, bytes-2, crc_init);
 				if ((Chksum_Calc & 0xff) != data_t[bytes-2] ||
 				    ((Chksum_Calc>>8) & 0xff) != data_t[bytes-1]){
 					txt_rx.Invoke(new System.EventHandler(delegate {
