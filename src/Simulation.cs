@@ -110,11 +110,11 @@ namespace stm32gpu
                 {
                     switch(readnow)
                     {
-                            case "2"://LCS_Size
+                            case arr_key.recordType_LCDType://LCS_Size
                                 string lcd_size = strreader.ReadLine();
                                 lcs_size = int.Parse(lcd_size);
                                 break;
-                            case "99"://Str_Font
+                            case arr_key.recordType_FontLib://Str_Font
                                 string str_font = strreader.ReadLine();
                                 font_data = str_font.Split(';');
                                 if(System.IO.File.Exists(font_data[0]) == false)
@@ -127,7 +127,7 @@ namespace stm32gpu
                                 }  
                                 font_arr.Add(new string[4]{font_data[0],font_data[1],font_data[2],font_data[3]});
                                 break;
-                            case "100"://Pic_path
+                            case arr_key.recordType_Picture://Pic_path
                                  string pic_now = strreader.ReadLine();
                                 if(System.IO.File.Exists(pic_now) == false)
                                 {
@@ -332,7 +332,7 @@ namespace stm32gpu
                 Dictionary<string, string> my_obj = akey.get_obj_num(i);
                 switch (my_obj["obj"])
                 {
-                    case "1":
+                    case arr_key.recordobjType_UI:
                         gui_name[maxui_now] = my_obj["name"];
                         maxui_now++;
                         break;
@@ -378,11 +378,11 @@ namespace stm32gpu
             index = akey.get_obj_index(ui_fname_now, name_pressed);
             if (Button_pressed_Obj != null)
             {
-                if (Button_pressed_Obj["obj"].Equals("2"))
+                if (Button_pressed_Obj["obj"].Equals(arr_key.recordobjType_Button))
                 {
                      sim_pic_run.Image = new Bitmap(akey.Get_obj_bmp(my_bitmap, index));
                 }
-                else if(Button_pressed_Obj["obj"].Equals("6"))
+                else if(Button_pressed_Obj["obj"].Equals(arr_key.recordobjType_SlideBar))
                 {
                     // Mouse coordinates are in scaled picture-box pixels; multiplying by lcs_zoom
                     // brings them back to display pixels, the units of x, y, w and h.

@@ -522,7 +522,7 @@ public class appDfu: Form
 					return;
 				}
 				byte[] pack = new byte[260];
-				if (file_data_size_now + 240 > file_data_size)
+				if (file_data_size_now + file_pack_size > file_data_size)
 				{
 					file_data_brek = file_data_size - file_data_size_now;
 					for (int i = 0; i < file_data_brek; i++)

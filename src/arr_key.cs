@@ -1170,7 +1170,7 @@ namespace stm32gpu
 			new_obj.father = na;
 			new_obj.name = na;
 			new_obj.obj_type = objType_UI;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.White;
 			new_obj.str_color = Color.Black;
 			new_obj.x = 0;
@@ -1186,9 +1186,9 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_Button;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
-			new_obj.btype1 = 0;
+			new_obj.btype1 = BGType_Color;
 			new_obj.bcolor1 = Color.Silver;
 			new_obj.str_color = Color.Black;
 			new_obj.x = x;
@@ -1208,7 +1208,7 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_TextBox;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
 			new_obj.str_color = Color.Black;
 			new_obj.x = x;
@@ -1227,7 +1227,7 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_Label;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
 			new_obj.str_color = Color.Black;
 			new_obj.x = x;
@@ -1246,9 +1246,9 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_PGBar;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
-			new_obj.btype1 = 0;
+			new_obj.btype1 = BGType_Color;
 			new_obj.bcolor1 = Color.Green;
 			new_obj.x = x;
 			new_obj.y = y;
@@ -1269,9 +1269,9 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_SlideBar;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
-			new_obj.btype1 = 0;
+			new_obj.btype1 = BGType_Color;
 			new_obj.bcolor1 = Color.Green;
 			new_obj.x = x;
 			new_obj.y = y;
@@ -1293,9 +1293,9 @@ namespace stm32gpu
 			new_obj.father = fa;
 			new_obj.name = na;
 			new_obj.obj_type = objType_Gauge;
-			new_obj.btype = 0;
+			new_obj.btype = BGType_Color;
 			new_obj.bcolor = Color.Silver;
-			new_obj.btype1 = 0;
+			new_obj.btype1 = BGType_Color;
 			new_obj.bcolor1 = Color.Green;
 			new_obj.x = x;
 			new_obj.y = y;
@@ -1386,19 +1386,19 @@ namespace stm32gpu
 				{
 					switch (type)
 					{
-						case 0:
-						case 1:
-						case 2:
-						case 3:
+						case create_font.GB2312_ASCII_Type:
+						case create_font.GB2312_Type:
+						case create_font.Big5_ASCII_Type:
+						case create_font.Big5_Type:
 							// Full-width glyphs are assumed square, with width equal to height.
 							StringWidth += height;
 							i += 2;
 							break;
-						case 4:
+						case create_font.ASCII_Type:
 							StringWidth += height;
 							i += 2;
 							break;
-						case 5:
+						case create_font.Shift_JIS_ASCII_Type:
 							{
 								if (tempstrptr[i] >= 0xA0 && tempstrptr[i] <= 0xDF)
 								{
@@ -1412,16 +1412,16 @@ namespace stm32gpu
 								}
 							}
 							break;
-						case 6:
+						case create_font.Shift_JIS_Type:
 							StringWidth += height;
 							i += 2;
 							break;
-						case 7:
-						case 8:
+						case create_font.KSC5601_ASCII_Type:
+						case create_font.KSC5601_Type:
 							StringWidth += height;
 							i += 2;
 							break;
-						case 9:
+						case create_font.Extended_ASCII_Type:
 							StringWidth += data[tempstrptr[i] - 32];
 							i += 1;
 							break;
@@ -1435,22 +1435,22 @@ namespace stm32gpu
 				{
 					switch (type)
 					{
-						case 0:
-						case 2:
-						case 4:
-						case 5:
-						case 7:
-						case 9:
+						case create_font.GB2312_ASCII_Type:
+						case create_font.Big5_ASCII_Type:
+						case create_font.ASCII_Type:
+						case create_font.Shift_JIS_ASCII_Type:
+						case create_font.KSC5601_ASCII_Type:
+						case create_font.Extended_ASCII_Type:
 						default:
 							// Half-width characters take their width from the table. Control bytes
 							// below 0x20 would index before the table.
 							StringWidth += data[tempstrptr[i] - 32];
 							i += 1;
 							break;
-						case 1:
-						case 3:
-						case 6:
-						case 8:
+						case create_font.GB2312_Type:
+						case create_font.Big5_Type:
+						case create_font.Shift_JIS_Type:
+						case create_font.KSC5601_Type:
 							StringWidth += (height / 2);
 							i += 1;
 							break;
@@ -1503,8 +1503,8 @@ namespace stm32gpu
 				{
 					switch (type)
 					{
-						case 0:
-						case 1:
+						case create_font.GB2312_ASCII_Type:
+						case create_font.GB2312_Type:
 							fontWidth = height;
 							// Size of the first block of code pages, placed before the pages
 							// starting at lead byte 0xB0.
@@ -1515,7 +1515,7 @@ namespace stm32gpu
 								page_Offest = 0xA1;
 								char_perpage_Offest = 0xA1;
 								byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-								if (type == 0)
+								if (type == create_font.GB2312_ASCII_Type)
 								{
 									// Type 0 stores half-width glyphs before full-width ones, so
 									// it adds Font_HalfOffest. Type 1 has no half-width table, so
@@ -1532,7 +1532,7 @@ namespace stm32gpu
 								page_Offest = 0xA1;
 								char_perpage_Offest = 0xB0;
 								byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-								if (type == 0)
+								if (type == create_font.GB2312_ASCII_Type)
 								{
 									addrStart = Font_HalfOffest + PageAddr_Offest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 								}
@@ -1547,8 +1547,8 @@ namespace stm32gpu
 							}
 							i += 2;
 							break;
-						case 2:
-						case 3:
+						case create_font.Big5_ASCII_Type:
+						case create_font.Big5_Type:
 							fontWidth = height;
 							// Second-byte ranges 0x40-0x7E and 0xA1-0xFE share a page. The upper
 							// range starts after the 63 glyphs of the lower one.
@@ -1561,7 +1561,7 @@ namespace stm32gpu
 									page_Offest = 0x40;
 									char_perpage_Offest = 0xA1;
 									byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-									if (type == 2)
+									if (type == create_font.Big5_ASCII_Type)
 									{
 										addrStart = Font_HalfOffest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 									}
@@ -1575,7 +1575,7 @@ namespace stm32gpu
 									page_Offest = 0xA1;
 									char_perpage_Offest = 0xA1;
 									byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-									if (type == 2)
+									if (type == create_font.Big5_ASCII_Type)
 									{
 										addrStart = Font_HalfOffest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + PageAddr_Offest + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 									}
@@ -1595,15 +1595,15 @@ namespace stm32gpu
 							}
 							i += 2;
 							break;
-						case 4:
+						case create_font.ASCII_Type:
 							i += 2;
 							drawbmp = true;
 							break;
-						case 5:
-						case 6:
+						case create_font.Shift_JIS_ASCII_Type:
+						case create_font.Shift_JIS_Type:
 							if (tempstrptr[i] >= 0xA0 && tempstrptr[i] <= 0xDF)
 							{
-								if (type == 5)
+								if (type == create_font.Shift_JIS_ASCII_Type)
 								{
 									fontWidth = data[tempstrptr[i] - 32];
 									addrStart = 224;
@@ -1632,7 +1632,7 @@ namespace stm32gpu
 									page_Offest = 0x40;
 									char_perpage_Offest = 0x81;
 									byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-									if (type == 5)
+									if (type == create_font.Shift_JIS_ASCII_Type)
 									{
 										addrStart = Font_HalfOffest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 									}
@@ -1646,7 +1646,7 @@ namespace stm32gpu
 									page_Offest = 0x40;
 									char_perpage_Offest = 0xE0;
 									byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-									if (type == 5)
+									if (type == create_font.Shift_JIS_ASCII_Type)
 									{
 										addrStart = Font_HalfOffest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + PageAddr_Offest + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 									}
@@ -1665,8 +1665,8 @@ namespace stm32gpu
 								i += 2;
 							}
 							break;
-						case 7:
-						case 8:
+						case create_font.KSC5601_ASCII_Type:
+						case create_font.KSC5601_Type:
 							fontWidth = height;
 							page_Offest1 = 94;
 							if (tempstrptr[i] >= 0xA1 && tempstrptr[i] <= 0xFE)
@@ -1674,7 +1674,7 @@ namespace stm32gpu
 								page_Offest = 0xA1;
 								char_perpage_Offest = 0xA1;
 								byte tempdata = (byte)(tempstrptr[i] - char_perpage_Offest);
-								if (type == 7)
+								if (type == create_font.KSC5601_ASCII_Type)
 								{
 									addrStart = Font_HalfOffest + Full_Width_Addr_Cal(tempdata, page_Offest1, height) + (tempstrptr[i + 1] - page_Offest) * (fontWidth) * height / 8;
 								}
@@ -1689,7 +1689,7 @@ namespace stm32gpu
 							}
 							i += 2;
 							break;
-						case 9:
+						case create_font.Extended_ASCII_Type:
 							fontWidth = data[tempstrptr[i] - 32];
 							addrStart = 224;
 							for (int ii = 0; ii < (tempstrptr[i] - 32); ii++)
@@ -1713,22 +1713,22 @@ namespace stm32gpu
 				{
 					switch (type)
 					{
-						case 1:
-						case 3:
-						case 6:
-						case 8:
+						case create_font.GB2312_Type:
+						case create_font.Big5_Type:
+						case create_font.Shift_JIS_Type:
+						case create_font.KSC5601_Type:
 							// Fonts without half-width glyphs leave ASCII blank and advance by
 							// half the height.
 							fontWidth = (height / 2);
 							i += 1;
 							drawbmp = true;
 							break;
-						case 0:
-						case 2:
-						case 4:
-						case 5:
-						case 7:
-						case 9:
+						case create_font.GB2312_ASCII_Type:
+						case create_font.Big5_ASCII_Type:
+						case create_font.ASCII_Type:
+						case create_font.Shift_JIS_ASCII_Type:
+						case create_font.KSC5601_ASCII_Type:
+						case create_font.Extended_ASCII_Type:
 						default:
 							fontWidth = data[tempstrptr[i] - 32];
 							addrStart = 224;
@@ -1859,7 +1859,7 @@ namespace stm32gpu
 
 					// Widgets with a btype or btype1 of 1 (picture drawn at its own size) are not
 					// changed; the edited copy is discarded.
-					if (gpu_obj[i].btype == 1 || gpu_obj[i].btype1 == 1)
+					if (gpu_obj[i].btype == BGType_ExtPicture || gpu_obj[i].btype1 == BGType_ExtPicture)
 					{
 						return;
 					}
@@ -2030,7 +2030,7 @@ namespace stm32gpu
 
 				switch (o.btype1)
 				{
-					case 3:
+					case BGType_PtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2046,7 +2046,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 0:
+					case BGType_Color:
 						{
 							g.FillRectangle(new SolidBrush(o.bcolor1), o.x, o.y, tempdata, o.h);
 						}
@@ -2059,7 +2059,7 @@ namespace stm32gpu
 				tempdata = (o.h * (int.Parse(o.str) - o.align)) / (o.bar_max - o.align);
 				switch (o.btype1)
 				{
-					case 3:
+					case BGType_PtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2075,7 +2075,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 0:
+					case BGType_Color:
 						{
 							g.FillRectangle(new SolidBrush(o.bcolor1), o.x, o.y + o.h - tempdata, o.w, tempdata);
 						}
@@ -2143,7 +2143,7 @@ namespace stm32gpu
 				tempdata = ((int.Parse(o.str) - o.align) * (o.w - o.slide_width)) / (o.bar_max - o.align);
 				switch (o.btype1)
 				{
-					case 3:
+					case BGType_PtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2159,7 +2159,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 1:
+					case BGType_ExtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2168,7 +2168,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 0:
+					case BGType_Color:
 						{
 							g.FillRectangle(new SolidBrush(o.bcolor1), o.x + tempdata, o.y, o.slide_width, o.h);
 						}
@@ -2182,7 +2182,7 @@ namespace stm32gpu
 				tempdata = o.h - o.slide_width - tempdata;
 				switch (o.btype1)
 				{
-					case 3:
+					case BGType_PtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2198,7 +2198,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 1:
+					case BGType_ExtPicture:
 						{
 							if (System.IO.File.Exists(o.pic1))
 							{
@@ -2207,7 +2207,7 @@ namespace stm32gpu
 							}
 						}
 						break;
-					case 0:
+					case BGType_Color:
 						{
 							g.FillRectangle(new SolidBrush(o.bcolor1), o.x, o.y + tempdata, o.w, o.slide_width);
 						}
@@ -2267,7 +2267,7 @@ namespace stm32gpu
 					break;
 			}
 
-			if (o.btype1 == 0)
+			if (o.btype1 == BGType_Color)
 			{
 				// The needle starts at the centre of the box.
 				int x = o.x + (o.w - 1) / 2;

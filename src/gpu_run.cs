@@ -97,13 +97,13 @@ namespace stm32gpu
 			{
 				switch (line)
 				{
-				case "2":
+				case arr_key.recordType_LCDType:
 					lcs_size = int.Parse(sr.ReadLine());
 					break;
-				case "3":
+				case arr_key.recordType_BaudRate:
 					sr.ReadLine();
 					break;
-				case "99":
+				case arr_key.recordType_FontLib:
 					// A font line has at least four ';'-separated fields, and the first one is the
 					// file path.
 					string[] font_info = sr.ReadLine().Split(';');
@@ -116,7 +116,7 @@ namespace stm32gpu
 						font_arr.Add(new string[] { font_info[0], font_info[1], font_info[2], font_info[3] });
 					}
 					break;
-				case "100":
+				case arr_key.recordType_Picture:
 					string pic_file = sr.ReadLine();
 					if (File.Exists(pic_file))
 					{
@@ -226,7 +226,7 @@ namespace stm32gpu
 			dic_t = akey.get_obj(ui_fname_now, cname);
 			if (dic_t != null)
 			{
-				if (dic_t["type"].Equals("1"))
+				if (dic_t["type"].Equals(arr_key.recordBGType_ExtPicture))
 				{
 					this.txt_rx_show(cname + "：" + dic_t["pic"]);
 				}
@@ -326,7 +326,7 @@ namespace stm32gpu
 				
 				switch(str2){
 				case "pic":
-					if(pdo.btype == 0) return 11;
+					if(pdo.btype == arr_key.BGType_Color) return 11;
 					int pic_index;
 					for(pic_index=0;pic_index<pic_path.Count;pic_index++){
 					    if(this.get_fname(pic_path[pic_index].ToString()).Equals(str3)){
@@ -335,7 +335,7 @@ namespace stm32gpu
 							// Panel-picture objects (btype 3) must match the whole application
 							// size. Other objects must match their own w and h, otherwise 8 is
 							// returned.
-							if(pdo.btype != 3)
+							if(pdo.btype != arr_key.BGType_PtPicture)
 							{
 								if(pdo.w!=img.Width || pdo.h!=img.Height)
 								{
@@ -355,7 +355,7 @@ namespace stm32gpu
 				    if(pic_index == pic_path.Count) return 4;
 					break;
 				case "bcolor":
-					if (pdo.btype == 1) return 11;
+					if (pdo.btype == arr_key.BGType_ExtPicture) return 11;
 					lplib clib = new lplib();
 					
 					if (!clib.check_color_str(str3))
@@ -430,16 +430,16 @@ namespace stm32gpu
 					str2 = "type";
 					switch(str3){
 					case "pic":
-						str3 = "1";
+						str3 = arr_key.recordBGType_ExtPicture;
 						break;
 					case "bcolor":
-						str3 = "0";
+						str3 = arr_key.recordBGType_Color;
 						break;
 					case "null":
-						str3 = "2";
+						str3 = arr_key.recordBGType_BG;
 						break;
 					case "ppic":
-						str3 = "3";
+						str3 = arr_key.recordBGType_PtPicture;
 						break;
 					default :
 						return 5;
@@ -454,13 +454,13 @@ namespace stm32gpu
 				case "w":
 					str2 = "w";
 					pdo = this.akey.Get_Object(str1);
-					if(pdo.btype == 1)
+					if(pdo.btype == arr_key.BGType_ExtPicture)
 					if(pdo.w!=int.Parse(str3)) return 8;
 					break;
 				case "h":
 					str2 = "h";
 					pdo = this.akey.Get_Object(str1);
-					if(pdo.btype == 1)
+					if(pdo.btype == arr_key.BGType_ExtPicture)
 					if(pdo.h!=int.Parse(str3)) return 8;
 					break;
 				case "font":
@@ -485,7 +485,7 @@ namespace stm32gpu
 				if(find == false) return 7;
 				// The "str" of object codes 5 and above must be digits only, otherwise 12 is
 				// returned.
-				if(pdo.obj_type>=5 && str2 == "str") {
+				if(pdo.obj_type>=arr_key.objType_PGBar && str2 == "str") {
 					if(!Regex.IsMatch(str3,"^\\d+$")) return 12;
 				}
 				// A return of 0 from set_obj means the object has no such attribute, which maps to
@@ -801,7 +801,7 @@ namespace stm32gpu
 				            	// The first assignment is a probe. If the driver rejects 3072000,
 				            	// the port drops back to the negotiated rate and the upload cap
 				            	// stays at 921600.
-				            	sport.BaudRate = 3072000;
+				            	sport.BaudRate = ultra_port_rate;
 				            }
 				            catch (Exception){
 				            	ultraCheck_up = 0;
@@ -810,7 +810,7 @@ namespace stm32gpu
 				            	ultraSpeedExceptionOccurred = true;
 				            	return;
 				            }
-				            sport.BaudRate = 3072000;
+				            sport.BaudRate = ultra_port_rate;
 				            ultraCheck_up = 2;
 				            ultraSpeed_en = true;
 				            ultraSpeedCheck_time = 0;
@@ -836,7 +836,7 @@ namespace stm32gpu
                             data_len2p = data_tmp3.Length;
                             ultraCheck_up = 0;
                             sport.Write(data_tmp3, 0, data_len2p);
-                            max_port_rate = 3072000;
+                            max_port_rate = ultra_port_rate;
                             this.time_user = 0;   // waiting a while time before sending command
 					    	while (time_user<0.1){ // wait a while time
 					    	}
@@ -909,7 +909,7 @@ namespace stm32gpu
 				        byte[] data_t2 = new byte[260];
 				        // The last packet carries only what remains. For example, with 1000 bytes
 				        // left at position 760, it carries 240, and at position 960 it carries 40.
-				        if(file_data_size_now + 240 > file_data_size){
+				        if(file_data_size_now + file_pack_size > file_data_size){
 				        	    this.file_data_brek = file_data_size-file_data_size_now;
 				        	    for(int i = 0; i < this.file_data_brek; i++){
 				        	    	data_t2[i] = this.file_data[file_data_size_now + i];
@@ -1153,7 +1153,7 @@ namespace stm32gpu
 		    	dict_t = this.akey.get_obj_num(i);
 		    	switch (dict_t["obj"])
 		    	{
-		    	case "1":
+		    	case arr_key.recordobjType_UI:
 		    		gui_name[n] = dict_t["name"];
 
 		    		tmp_name_list[n] = dict_t["name"];
@@ -1256,7 +1256,7 @@ namespace stm32gpu
 		    	
 		    	///////////////////////////////////////////////////////////////////
 		    	// write ui pic or bcolor
-		    	if (tmp_dic_list[i]["type"].Equals("1")){ // background pic
+		    	if (tmp_dic_list[i]["type"].Equals(arr_key.recordBGType_ExtPicture)){ // background pic
 		    		w = this.find_pic_num(this.pic_path, tmp_dic_list[i]["pic"]);
 					if (w == this.pic_err){
 						this.txt_rx.Text=this.txt_rx.Text + "Picture finding error!!\r\n";
@@ -1267,7 +1267,7 @@ namespace stm32gpu
 		    		file_data[14 + data_num + 2] = (byte)(w>>8);
 		    		data_num += 3;
 		    	}
-		    	else if (tmp_dic_list[i]["type"].Equals("0")){ // background color
+		    	else if (tmp_dic_list[i]["type"].Equals(arr_key.recordBGType_Color)){ // background color
 					bColor = System.Drawing.ColorTranslator.FromHtml(tmp_dic_list[i]["bcolor"]);
 		    		// This converts #RRGGBB to RGB565. For #008040: (0x00&0xF8)<<8 = 0,
 		    		// (0x80&0xFC)<<3 = 0x400, 0x40>>3 = 0x08, giving 0x0408, stored low byte
@@ -1335,7 +1335,7 @@ namespace stm32gpu
 		    	        /////////////////////////////////////////////////////////////////////
 		    	        // write background type
 
-		    	        if (gui_obj_list2[j]["type"].Equals("1")){ // background pic
+		    	        if (gui_obj_list2[j]["type"].Equals(arr_key.recordBGType_ExtPicture)){ // background pic
 		    	            w = this.find_pic_num(this.pic_path, gui_obj_list2[j]["pic"]);
 		    	            if (w == this.pic_err){
 		    	                this.txt_rx.Text=this.txt_rx.Text + "Picture finding error!!\r\n";
@@ -1352,7 +1352,7 @@ namespace stm32gpu
 		    	            file_data[14 + data_num + 2] = (byte)(w>>8);
 		    	            data_num += 3;
 		    	        }
-		    	        else if(gui_obj_list2[j]["type"].Equals("3")){ // background pic
+		    	        else if(gui_obj_list2[j]["type"].Equals(arr_key.recordBGType_PtPicture)){ // background pic
 		    	            w = this.find_pic_num(this.pic_path, gui_obj_list2[j]["pic"]);
 		    	            if (w == this.pic_err){
 		    	                this.txt_rx.Text=this.txt_rx.Text + "Picture finding error!!\r\n";
@@ -1368,7 +1368,7 @@ namespace stm32gpu
 		    	            data_num += 3;
 		    	        }
 		    	        
-		    	        else if (gui_obj_list2[j]["type"].Equals("0")){ // background color
+		    	        else if (gui_obj_list2[j]["type"].Equals(arr_key.recordBGType_Color)){ // background color
 		    	            bColor = System.Drawing.ColorTranslator.FromHtml(gui_obj_list2[j]["bcolor"]);
 		    	            tR_Color = ((bColor.R & 0xF8) << 8) | ((bColor.G & 0xFC) << 3) | (bColor.B >> 3);
 
@@ -1386,7 +1386,7 @@ namespace stm32gpu
 		    	        
 		    	        //////////////////////////////////////////////////////////////////////
 		    	        // Down region Style
-		    	        if(gui_obj_list2[j]["type1"].Equals("1")){ // background pic
+		    	        if(gui_obj_list2[j]["type1"].Equals(arr_key.recordBGType_ExtPicture)){ // background pic
 		    	            w = this.find_pic_num(this.pic_path, gui_obj_list2[j]["pic1"]);
 		    	            if (w == this.pic_err){
 		    	                this.txt_rx.Text=this.txt_rx.Text + "Picture finding error!!\r\n";
@@ -1401,7 +1401,7 @@ namespace stm32gpu
 		    	            file_data[14 + data_num + 2] = (byte)(w>>8);
 		    	            data_num += 3;
 		    	        }
-		    	        else if(gui_obj_list2[j]["type1"].Equals("3")){ // background pic
+		    	        else if(gui_obj_list2[j]["type1"].Equals(arr_key.recordBGType_PtPicture)){ // background pic
 		    	            w = this.find_pic_num(this.pic_path, gui_obj_list2[j]["pic1"]);
 		    	            if (w == this.pic_err){
 		    	                this.txt_rx.Text=this.txt_rx.Text + "Picture finding error!!\r\n";
@@ -1416,7 +1416,7 @@ namespace stm32gpu
 		    	            file_data[14 + data_num + 2] = (byte)(w>>8);
 		    	            data_num += 3;
 		    	        }
-		    	        else if(gui_obj_list2[j]["type1"].Equals("0")){ // background color
+		    	        else if(gui_obj_list2[j]["type1"].Equals(arr_key.recordBGType_Color)){ // background color
 		    	            bColor1 = System.Drawing.ColorTranslator.FromHtml(gui_obj_list2[j]["bcolor1"]);
 		    	            tR_Color1 = ((bColor1.R & 0xF8) << 8) | ((bColor1.G & 0xFC) << 3) | (bColor1.B >> 3);
 
@@ -1470,7 +1470,7 @@ namespace stm32gpu
 		            }
 		            // Object codes below 5 carry text, font and colour. Codes 5 and above carry
 		            // slide width, one font character and a 16-bit bar maximum instead.
-		            if(Convert.ToInt32(gui_obj_list2[j]["obj"])<5){
+		            if(Convert.ToInt32(gui_obj_list2[j]["obj"])<arr_key.objType_PGBar){
 			            /////////////////////////////////////////////////////////////////////
 			            // write str
 			            temp_name = Encoding.Default.GetBytes(gui_obj_list2[j]["str"]);
@@ -1947,7 +1947,7 @@ namespace stm32gpu
 				dict_t = this.akey.get_obj_num(i);
 				switch (dict_t["obj"])
 				{
-				case "1":
+				case arr_key.recordobjType_UI:
 					gui_name[n] = dict_t["name"];
 					n++;
 					break;
@@ -1975,7 +1975,7 @@ namespace stm32gpu
 				if(gui_name[i].Equals(fname)){
 					// Each screen has 32 object slots. The list stops at the first empty slot and
 					// selects the first entry when there is at least one.
-					for(int j=0;j<32;j++){
+					for(int j=0;j<UIObjQtyLmt;j++){
 						if(gui_obj[i,j]!="") {
 							cb_cmd_obj.Items.Add(gui_obj[i,j]);
 						}
