@@ -144,7 +144,7 @@ namespace stm32gpu
 				case arr_key.objType_SlideBar: akey.add_slide(fa, na, 10, 10, 120, 24, "50"); break;
 				case arr_key.objType_Gauge: akey.add_gauge(fa, na, 10, 10, 80, 80, "45"); break;
 			}
-			akey.chance_obj(fa, na);
+			akey.select_obj(fa, na);
 			selected = na;
 			Redraw();
 			return na;

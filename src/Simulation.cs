@@ -255,7 +255,7 @@ namespace stm32gpu
 
             // The ratio is recomputed on every resize so that later hit tests and slider maths use
             // the current scale.
-            akey.set_lcs_size(Get_Display_Ratio(appWidth, appHeight, sim_pic_run_back.Width, sim_pic_run_back.Height));
+            akey.set_lcs_zoom(Get_Display_Ratio(appWidth, appHeight, sim_pic_run_back.Width, sim_pic_run_back.Height));
         }
 
         private float Get_Display_Ratio(int lcdSizeWidth, int lcdSizeHeight, int windowWidth, int windowHeight)
@@ -380,14 +380,14 @@ namespace stm32gpu
             {
                 if (Button_pressed_Obj["obj"].Equals(arr_key.recordobjType_Button))
                 {
-                     sim_pic_run.Image = new Bitmap(akey.Get_obj_bmp(my_bitmap, index));
+                     sim_pic_run.Image = new Bitmap(akey.get_obj_pressed_bmp(my_bitmap, index));
                 }
                 else if(Button_pressed_Obj["obj"].Equals(arr_key.recordobjType_SlideBar))
                 {
                     // Mouse coordinates are in scaled picture-box pixels; multiplying by lcs_zoom
                     // brings them back to display pixels, the units of x, y, w and h.
-                    int set_level_zoom = (int)(e.X * akey.lcs_zoom) ;
-                    int set_level_real = (int)(e.Y * akey.lcs_zoom) ;
+                    int x_real = (int)(e.X * akey.lcs_zoom) ;
+                    int y_real = (int)(e.Y * akey.lcs_zoom) ;
                     int att_slider_pos = 0; 
                     if(Button_pressed_Obj["str_font"].Equals("0"))//判断是横向条
                     {
@@ -395,7 +395,7 @@ namespace stm32gpu
                         // align..bar_max. Example: x=20, slide_width=10, w=110, click at 75 gives
                         // 50; with align 0 and bar_max 100 that is 50*100/100 + 0 = 50. Integer
                         // division truncates, and w equal to slide_width divides by zero.
-                        att_slider_pos = set_level_zoom-int.Parse(Button_pressed_Obj["x"])- int.Parse(Button_pressed_Obj["slide_width"])/2;
+                        att_slider_pos = x_real-int.Parse(Button_pressed_Obj["x"])- int.Parse(Button_pressed_Obj["slide_width"])/2;
                         att_slider_pos = att_slider_pos*(int.Parse(Button_pressed_Obj["bar_max"])-int.Parse(Button_pressed_Obj["align"])) 
                                                                 / (int.Parse(Button_pressed_Obj["w"])-int.Parse(Button_pressed_Obj["slide_width"]))
                                                                 + int.Parse(Button_pressed_Obj["align"]);
@@ -404,7 +404,7 @@ namespace stm32gpu
                     {
                         // Vertical bars use the same scaling along y and h, then subtract from
                         // bar_max so the top of the bar gives the largest value.
-                        att_slider_pos = set_level_real-int.Parse(Button_pressed_Obj["y"])- int.Parse(Button_pressed_Obj["slide_width"])/2;
+                        att_slider_pos = y_real-int.Parse(Button_pressed_Obj["y"])- int.Parse(Button_pressed_Obj["slide_width"])/2;
                         att_slider_pos = att_slider_pos*(int.Parse(Button_pressed_Obj["bar_max"])-int.Parse(Button_pressed_Obj["align"])) 
                                                                 / (int.Parse(Button_pressed_Obj["h"])-int.Parse(Button_pressed_Obj["slide_width"]));
                                 att_slider_pos = int.Parse(Button_pressed_Obj["bar_max"])-att_slider_pos;

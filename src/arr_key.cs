@@ -10,7 +10,7 @@ namespace stm32gpu
 	/// <summary>
 	/// Holds every page ("UI" objects) and widget of a project in one flat list, plus the loaded
 	/// bitmap fonts. Widgets belong to a page through their father field, which must equal the
-	/// page's name. Selection state is kept as gpu_obj_now_now, a 1-based index into gpu_obj where
+	/// page's name. Selection state is kept as gpu_obj_now, a 1-based index into gpu_obj where
 	/// 0 means nothing is selected.
 	/// </summary>
 	public class arr_key
@@ -134,13 +134,13 @@ namespace stm32gpu
 		/// 1-based index of the selected object in gpu_obj; 0 means none. Removing list entries
 		/// does not adjust it.
 		/// </summary>
-		int gpu_obj_now_now = 0;
+		int gpu_obj_now = 0;
 		int gpu_obj_Selected = 0;
 		bool obj_info = true;
 
 		int LastX;
 		int LastY;
-		bool dowm = false;
+		bool down = false;
 		/// <summary>
 		/// Name of the page currently being edited. Most lookups without an explicit father
 		/// argument filter on this.
@@ -152,9 +152,9 @@ namespace stm32gpu
 		/// x and y by it first.
 		/// </summary>
 		public float lcs_zoom=1;
-		public void set_lcs_size(float id)
+		public void set_lcs_zoom(float zoom)
 		{
-			lcs_zoom = id;
+			lcs_zoom = zoom;
 		}
 		/// <summary>
 		/// Reads a project file made of records. A record-type line is followed by "key,value"
@@ -164,7 +164,6 @@ namespace stm32gpu
 		/// </summary>
 		public int arr_key_init(string fname)
 		{
-			int finish = 0;
 			StreamReader str = new StreamReader(fname);
 			string ve;
 			while ((ve = str.ReadLine()) != null)
@@ -260,12 +259,9 @@ namespace stm32gpu
 									ft.height = font_height;
 									ft.type = font_store_type;
 
-									// font_height is reused here as the header end offset, no
-									// longer as the height.
-									font_height = lib_store_all + 6;
 									for (int i = lib_store_all + 6; i < lib_data.Length; i++)
 									{
-										ft.data[i - font_height] = lib_data[i];
+										ft.data[i - (lib_store_all + 6)] = lib_data[i];
 									}
 									gpu_font.Add(ft);
 								}
@@ -626,8 +622,7 @@ namespace stm32gpu
 				}
 			}
 			str.Close();
-			finish = gpu_obj.Count;
-			return finish;
+			return gpu_obj.Count;
 		}
 		/// <summary>
 		/// Copies data byte by byte, so later changes to the caller's array do not reach the stored
@@ -651,7 +646,7 @@ namespace stm32gpu
 			father = "main";
 			mx = 0;
 			my = 0;
-			dowm = false;
+			down = false;
 			gpu_obj.Clear();
 		}
 		/// <summary>
@@ -663,7 +658,7 @@ namespace stm32gpu
 			mx = 0;
 			my = 0;
 			father = "";
-			dowm = false;
+			down = false;
 			gpu_obj.Clear();
 		}
 		public int get_num()
@@ -823,8 +818,8 @@ namespace stm32gpu
 					if (o.father.Equals(fath))
 					{
 						Object_arr[j] = new Dictionary<string, string>();
-						Dictionary<string, string> retuebj = get_obj_num(i);
-						foreach (var item in retuebj)
+						Dictionary<string, string> attrs = get_obj_num(i);
+						foreach (var item in attrs)
 						{
 							Object_arr[j].Add(item.Key, item.Value);
 						}
@@ -972,7 +967,7 @@ namespace stm32gpu
 		/// Selects a widget, storing its 1-based index. Returns false and keeps the old selection
 		/// when there is no match.
 		/// </summary>
-		public bool chance_obj(string father, string name)
+		public bool select_obj(string father, string name)
 		{
 			for (int i = 0; i < gpu_obj.Count; i++)
 			{
@@ -983,7 +978,7 @@ namespace stm32gpu
 					{
 						if (o.name.Equals(name))
 						{
-							gpu_obj_now_now = (i + 1);
+							gpu_obj_now = (i + 1);
 							return true;
 						}
 					}
@@ -1118,11 +1113,11 @@ namespace stm32gpu
 			return father;
 		}
 		/// <summary>
-		/// Valid only while something is selected: with gpu_obj_now_now at 0 this indexes -1.
+		/// Valid only while something is selected: with gpu_obj_now at 0 this indexes -1.
 		/// </summary>
 		public Dictionary<string, string> get_faname()
 		{
-			int i = gpu_obj_now_now - 1;
+			int i = gpu_obj_now - 1;
 			return get_obj_num(i);
 		}
 		/// <summary>
@@ -1349,8 +1344,7 @@ namespace stm32gpu
 		/// </summary>
 		int Full_Width_Addr_Cal(byte pages, byte char_perPage, int height)
 		{
-			int addr = 0;
-			return addr = (pages * char_perPage * height * height) / 8;
+			return (pages * char_perPage * height * height) / 8;
 		}
 		/// <summary>
 		/// Draws gpu_o.str with a loaded bitmap font. The first pass measures the width for
@@ -1758,7 +1752,7 @@ namespace stm32gpu
 		{
 			mx = 0;
 			my = 0;
-			dowm = false;
+			down = false;
 		}
 
 		/// <summary>
@@ -1770,7 +1764,7 @@ namespace stm32gpu
 		{
 			x = (int)(x * lcs_zoom);
 			y = (int)(y * lcs_zoom);
-			if (gpu_obj_now_now > 0)
+			if (gpu_obj_now > 0)
 			{
 				if (my == 0 && mx == 0)
 				{
@@ -1779,7 +1773,7 @@ namespace stm32gpu
 				}
 				else
 				{
-					int i = gpu_obj_now_now - 1;
+					int i = gpu_obj_now - 1;
 					int x1 = gpu_obj[i].x + (x - mx);
 					int y1 = gpu_obj[i].y + (y - my);
 					gpu_obj_t temp = gpu_obj[i];
@@ -1807,7 +1801,7 @@ namespace stm32gpu
 		{
 			x = (int)(x * lcs_zoom);
 			y = (int)(y * lcs_zoom);
-			if (gpu_obj_now_now > 0)
+			if (gpu_obj_now > 0)
 			{
 				if (my == 0 && mx == 0)
 				{
@@ -1816,7 +1810,7 @@ namespace stm32gpu
 				}
 				else
 				{
-					int i = gpu_obj_now_now - 1;
+					int i = gpu_obj_now - 1;
 					gpu_obj_t temp = gpu_obj[i];
 
 					int x1 = gpu_obj[i].x + (x - mx);
@@ -1833,13 +1827,11 @@ namespace stm32gpu
 					}
 					else if (move == 7)
 					{
-						int temp1 = gpu_obj[i].w + (x - mx);
 						temp.w = temp.w + (x - mx);
 						if (temp.w < 5) temp.w = 5;
 					}
 					else if (move == 6)
 					{
-						int temp1 = gpu_obj[i].h + (y - my);
 						temp.h = temp.h + (y - my);
 						if (temp.h < 5) temp.h = 5;
 					}
@@ -1963,7 +1955,7 @@ namespace stm32gpu
 			}
 			if (obj_info)
 			{
-				if (i == (gpu_obj_now_now - 1))
+				if (i == (gpu_obj_now - 1))
 				{
 					g.DrawRectangle(new Pen(Color.Red), gpu_obj[i].x, gpu_obj[i].y, gpu_obj[i].w, gpu_obj[i].h);
 				}
@@ -2084,7 +2076,7 @@ namespace stm32gpu
 			}
 			if (obj_info)
 			{
-				if (i == (gpu_obj_now_now - 1))
+				if (i == (gpu_obj_now - 1))
 				{
 					g.DrawRectangle(new Pen(Color.Red), gpu_obj[i].x, gpu_obj[i].y, gpu_obj[i].w, gpu_obj[i].h);
 				}
@@ -2216,7 +2208,7 @@ namespace stm32gpu
 			}
 			if (obj_info)
 			{
-				if (i == (gpu_obj_now_now - 1))
+				if (i == (gpu_obj_now - 1))
 				{
 					g.DrawRectangle(new Pen(Color.Red), gpu_obj[i].x, gpu_obj[i].y, gpu_obj[i].w, gpu_obj[i].h);
 				}
@@ -2286,7 +2278,7 @@ namespace stm32gpu
 
 			if (obj_info)
 			{
-				if (i == (gpu_obj_now_now - 1))
+				if (i == (gpu_obj_now - 1))
 				{
 					g.DrawRectangle(new Pen(Color.Red), gpu_obj[i].x, gpu_obj[i].y, gpu_obj[i].w, gpu_obj[i].h);
 				}
@@ -2356,7 +2348,7 @@ namespace stm32gpu
 		/// Draws a widget in its second (pressed) state from type1, pic1 and bcolor1, with the text
 		/// on top. No selection outline is drawn.
 		/// </summary>
-		public Bitmap Get_obj_bmp(Bitmap bmp, int i)
+		public Bitmap get_obj_pressed_bmp(Bitmap bmp, int i)
 		{
 			gpu_obj_t o = gpu_obj[i];
 			Graphics g = Graphics.FromImage(bmp);
@@ -2412,7 +2404,7 @@ namespace stm32gpu
 		{
 			mx = 0;
 			my = 0;
-			gpu_obj_now_now = 0;
+			gpu_obj_now = 0;
 		}
 		
 		/// <summary>
@@ -2434,15 +2426,15 @@ namespace stm32gpu
 					{
 						if (((o.x) < x) && ((o.y) < y) && ((o.x + o.w) > x) && ((o.y + o.h) > y))
 						{
-							if (gpu_obj_now_now != (i + 1))
+							if (gpu_obj_now != (i + 1))
 							{
-								gpu_obj_now_now = (i + 1);
-								dowm = true;
+								gpu_obj_now = (i + 1);
+								down = true;
 								return 3;
 							}
 							else
 							{
-								dowm = true;
+								down = true;
 								mx = 0;
 								my = 0;
 								return 1;
@@ -2453,9 +2445,9 @@ namespace stm32gpu
 			}
 			mx = 0;
 			my = 0;
-			if (gpu_obj_now_now > 0)
+			if (gpu_obj_now > 0)
 			{
-				gpu_obj_now_now = 0;
+				gpu_obj_now = 0;
 				return 2;
 			}
 			return 0;
@@ -2477,7 +2469,7 @@ namespace stm32gpu
 					{
 						if (((o.x) < x) && ((o.y) < y) && ((o.x + o.w) > x) && ((o.y + o.h) > y))
 						{
-							if (gpu_obj_now_now != (i + 1))
+							if (gpu_obj_now != (i + 1))
 								return 2;
 							return 1;
 						}
@@ -2579,7 +2571,7 @@ namespace stm32gpu
 					{
 						if (((o.x) < x) && ((o.y) < y) && ((o.x + o.w) > x) && ((o.y + o.h) > y))
 						{
-							if (gpu_obj_now_now != (i + 1))
+							if (gpu_obj_now != (i + 1))
 								return 2;
 							if ((o.x + 5) > x)
 							{
@@ -2606,7 +2598,7 @@ namespace stm32gpu
 		}
 		public bool check_move(int x, int y)
 		{
-			if (dowm)
+			if (down)
 				return true;
 			else
 				return false;
