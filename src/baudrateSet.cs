@@ -144,11 +144,10 @@ namespace stm32gpu
                	  	// next command: 0x0F
                	  	data_baudrate_ready[0] = 0x00;                   	  	               	  	
                	  	byte[] temp = p.lpuart_code_cmd(0x0F, data_baudrate_ready,1);
-               	  	re_len = temp.Length;
                	  	// all reset
                 	changeLCDbaud_up = 0;
                	  	setBaudrateSuccess = true; 
-               	  	sport.Write(temp, 0, re_len);
+               	  	sport.Write(temp, 0, temp.Length);
                	  }	
                	  else
                	  {
@@ -161,11 +160,10 @@ namespace stm32gpu
                	  	// next command: 0x0F
                	  	data_baudrate_ready[0] = 0x01;                   	  	               	  	
                	  	byte[] temp = p.lpuart_code_cmd(0x0F, data_baudrate_ready,1);
-               	  	re_len = temp.Length;
                	  	// all reset
                 	changeLCDbaud_up = 0;
                	  	setBaudrateSuccess = false; 
-               	  	sport.Write(temp, 0, re_len);
+               	  	sport.Write(temp, 0, temp.Length);
                	  }
 				  // end of 0x0F Baudrate request success
                }

@@ -762,55 +762,55 @@ namespace stm32gpu
 			// their measured width, which is narrower than wh, so only the first i bytes are
 			// written out. Example: wh=16 with gb2312 and ASCII gives 1248 + 95*32 + 81*94*32
 			// bytes.
-			byte[] header = new byte[1248 + HalfWidth_Disp_Chars * wh * wh / 8 + FullWidthCode_Pages * FullWidthCode_Chars * wh * wh / 8];
+			byte[] zk_data = new byte[1248 + HalfWidth_Disp_Chars * wh * wh / 8 + FullWidthCode_Pages * FullWidthCode_Chars * wh * wh / 8];
 
-			for(int ys=0;ys<header.Length;ys++)
+			for(int ys=0;ys<zk_data.Length;ys++)
 			{
-				header[ys] = 0x00;
+				zk_data[ys] = 0x00;
 			}
 
 			// Bytes 4 and 5 are reserved for the header length, which is only known after both
 			// font descriptions are written, so tagged fields start at offset 6.
 			int i=6;
-			header[0] = 0xFE;
-			header[1] = 0xFC;
-			header[2] = 0x4C;
-			header[3] = 0x50;
-			header[i++] = 0x13;
-			header[i++] = 0x02;
-			header[i++] = (byte)font_type;
-			header[i++] = 0x14;
-			header[i++] = 0x01;
-			header[i++] = 0x00;
-			header[i++] = 0x10;
-			header[i++] = 0x01;
-			header[i++] = (byte)wh;
+			zk_data[0] = 0xFE;
+			zk_data[1] = 0xFC;
+			zk_data[2] = 0x4C;
+			zk_data[3] = 0x50;
+			zk_data[i++] = 0x13;
+			zk_data[i++] = 0x02;
+			zk_data[i++] = (byte)font_type;
+			zk_data[i++] = 0x14;
+			zk_data[i++] = 0x01;
+			zk_data[i++] = 0x00;
+			zk_data[i++] = 0x10;
+			zk_data[i++] = 0x01;
+			zk_data[i++] = (byte)wh;
 
 			FontConverter fontConv = new FontConverter();
 			string fnt_en_str = fontConv.ConvertToInvariantString(this.font_en);
 			byte[] fnt_en = Encoding.Default.GetBytes(fnt_en_str);
-			header[i++] = 0x11;
+			zk_data[i++] = 0x11;
 			// The length is stored in one byte, so a font description longer than 255 bytes gets a
 			// truncated length field while all its bytes are still copied.
-			header[i++] = (byte)fnt_en.Length;
+			zk_data[i++] = (byte)fnt_en.Length;
 			for (int ys = 0; ys < fnt_en.Length; ys++)
 			{
-				header[i++] = fnt_en[ys];
+				zk_data[i++] = fnt_en[ys];
             }
 
 			string fnt_cn_str = fontConv.ConvertToInvariantString(this.font_cn);
 			byte[] fnt_cn = Encoding.Default.GetBytes(fnt_cn_str);
-			header[i++] = 0x12;
-			header[i++] = (byte)fnt_cn.Length;
+			zk_data[i++] = 0x12;
+			zk_data[i++] = (byte)fnt_cn.Length;
 			for (int ys = 0; ys < fnt_cn.Length; ys++)
 			{
-				header[i++] = fnt_cn[ys];
+				zk_data[i++] = fnt_cn[ys];
 			}
 
 			//create header
 			int header_len = i - 6;
-			header[4] = (byte)(header_len & 0xff);
-			header[5] = (byte)(header_len >> 8);
+			zk_data[4] = (byte)(header_len & 0xff);
+			zk_data[5] = (byte)(header_len >> 8);
 			// n marks where the per-character width table begins. Glyph bits are written after it,
 			// starting at i.
 			int n = i;
@@ -911,19 +911,19 @@ namespace stm32gpu
 					g100.Clear(Color.White);
 					TextRenderer.DrawText(g100, strPrint0, ftTest0, new Point(deviationWide0, deviationHight0), Color.Black, flags0);
 
-					header[n++] = (byte)wide0;
+					zk_data[n++] = (byte)wide0;
 
 					// Pixels are packed row by row, LSB first, eight pixels per byte. Bits carry
 					// across character boundaries, because ku and ku1 are never reset between
 					// glyphs. A glyph whose bit count is not a multiple of 8 therefore shares its
 					// last byte with the next one.
-					for (int yhyh = 0; yhyh < wh; yhyh++)
+					for (int y = 0; y < wh; y++)
 					{
-						for (int jcl = 0; jcl < wide0; jcl++)
+						for (int x = 0; x < wide0; x++)
 						{
 							// Anything darker than mid-brightness counts as a set dot. This
 							// thresholds the anti-aliased edges that TextRenderer draws.
-							if (bitmap100.GetPixel(jcl, yhyh).GetBrightness() < 0.5f)
+							if (bitmap100.GetPixel(x, y).GetBrightness() < 0.5f)
 							{
 								ku1 = (byte)((ku1) | (0x01 << (ku)));
 							}
@@ -931,7 +931,7 @@ namespace stm32gpu
 							if (ku == 8)
 							{
 								ku = 0;
-								header[i] = ku1;
+								zk_data[i] = ku1;
 								i = i + 1;
 								ku1 = 0;
 							}
@@ -1026,11 +1026,11 @@ namespace stm32gpu
 						TextRenderer.DrawText(g, strPrint, ftTest, new Point(deviationWide, deviationHight), Color.Black, flags);
 
 						//将图片写入数据（取出图像每一个点）    
-						for (int yhyh = 0; yhyh < wh; yhyh++)
+						for (int y = 0; y < wh; y++)
 						{
-							for (int jcl = 0; jcl < wh; jcl++)
+							for (int x = 0; x < wh; x++)
 							{
-								if (bitmap0.GetPixel(jcl, yhyh).GetBrightness() < 0.5f)
+								if (bitmap0.GetPixel(x, y).GetBrightness() < 0.5f)
 								{
 									ku1 = (byte)((ku1) | (0x01 << (ku)));
 								}
@@ -1038,7 +1038,7 @@ namespace stm32gpu
 								if (ku == 8)
 								{
 									ku = 0;
-									header[i] = ku1;
+									zk_data[i] = ku1;
 									i = i + 1; ku1 = 0;
 								}
 							}
@@ -1100,10 +1100,10 @@ namespace stm32gpu
 
 			// Only the first i bytes are saved, so the unused tail of the worst-case buffer is
 			// never written to the file.
-			file_save(zk_name + "", header, i);
+			file_save(zk_name, zk_data, i);
 		}
 		//-------------
-		private void file_save(string sFileName, byte[] labelContent, int len)
+		private void file_save(string sFileName, byte[] data, int len)
 		{
 			string currdir = Directory.GetCurrentDirectory();
 			// The file goes to the process's current directory with a .zk extension, and
@@ -1112,7 +1112,7 @@ namespace stm32gpu
 
 			BinaryWriter sw = new BinaryWriter(fs);
 
-			sw.Write(labelContent, 0, len);
+			sw.Write(data, 0, len);
 			sw.Close();
 
 			fs.Close();

@@ -163,16 +163,16 @@ namespace stm32gpu {
             {
                 string fn = "name";
                 int len = 0;
-                byte[] date = new byte[20];
+                byte[] data = new byte[20];
                 lplib send_cn = new lplib();
-                byte[] date_send = send_cn.lpuart_code_cmd(date, 4, 7, fn);
-                len = date_send.Length;
+                byte[] data_send = send_cn.lpuart_code_cmd(data, 4, 7, fn);
+                len = data_send.Length;
                 if (sp_now) {
-                    fmsport.Write(date_send, 0, len);
+                    fmsport.Write(data_send, 0, len);
                     System.Threading.Thread.Sleep(200);
-                    date_send = send_cn.lpuart_code_cmd(date, 4, 4, fn);
-                    len = date_send.Length;
-                    fmsport.Write(date_send, 0, len);
+                    data_send = send_cn.lpuart_code_cmd(data, 4, 4, fn);
+                    len = data_send.Length;
+                    fmsport.Write(data_send, 0, len);
                     fmtbshow.Text = "";
 
                     fmtreeview.Nodes.Clear();
@@ -206,21 +206,21 @@ namespace stm32gpu {
                 }));
                 return;
             }
-            Byte[] filedate = new Byte[len];
-            fmsport.Read(filedate, 0, len);
-            if (filedate[6] != len - 9) {
+            Byte[] filedata = new Byte[len];
+            fmsport.Read(filedata, 0, len);
+            if (filedata[6] != len - 9) {
                 fmtbshow.Invoke((EventHandler)(delegate {
-                    fmtbshow.AppendText("Wrong Data Length:" + filedate[6].ToString() + ", received" + len.ToString() + "\r\n");
+                    fmtbshow.AppendText("Wrong Data Length:" + filedata[6].ToString() + ", received" + len.ToString() + "\r\n");
                 }));
                 return;
             }
 
-            if (filedate[0] == 0x46 && filedate[1] == 0x45 && filedate[2] == 0x4C && filedate[3] == 0x50) {
-                ushort len_user = filedate[6];
+            if (filedata[0] == 0x46 && filedata[1] == 0x45 && filedata[2] == 0x4C && filedata[3] == 0x50) {
+                ushort len_user = filedata[6];
                 ushort crccom;
                 lplib send_cn = new lplib();
-                crccom = send_cn.crc16_compute(filedate, len - 2, 10);
-                if ((crccom & 0x0ff) != filedate[len - 2] || ((crccom >> 8) & 0x0ff) != filedate[len - 1]) {
+                crccom = send_cn.crc16_compute(filedata, len - 2, 10);
+                if ((crccom & 0x0ff) != filedata[len - 2] || ((crccom >> 8) & 0x0ff) != filedata[len - 1]) {
                     fmtbshow.Invoke((EventHandler)(delegate {
                         fmtbshow.AppendText("CRC Error\r\n");
                     }));
@@ -230,21 +230,21 @@ namespace stm32gpu {
                     send_fifo_time = 0;
                     Byte[] reflist0 = new Byte[Math.Max(250, (int)len_user)];
                     for (int i = 0; i < len_user; i++) {
-                        reflist0[i] = filedate[7 + i];
+                        reflist0[i] = filedata[7 + i];
                     }
-                    switch (filedate[5]) {
+                    switch (filedata[5]) {
                         case 0x01:
                             int size1 = 0;
                             string name1 = "";
 
-                            if (filedate[7] == 1) {
-                                name1 = filedate[7].ToString();
+                            if (filedata[7] == 1) {
+                                name1 = filedata[7].ToString();
                                 rx_num = 11;
                             }
                             else {
                                 rx_num = 10;
                                 name1 = "OK";
-                                size1 = read_u32(filedate, len, 8);
+                                size1 = read_u32(filedata, len, 8);
                             }
                             fmtbshow.Invoke((EventHandler)(delegate {
                                 fmProgressBar1.Maximum = size1;
@@ -255,15 +255,15 @@ namespace stm32gpu {
                         case 0x07:
                             int size1f=0, size1a = 0;
 
-                            if (filedate[7] == 1) {
-                                name1 = filedate[7].ToString();
+                            if (filedata[7] == 1) {
+                                name1 = filedata[7].ToString();
                                 rx_num = 11;
                             }
                             else {
                                 rx_num = 10;
                                 name1 = "OK";
-                                size1f = read_u32(filedate, len, 12);
-                                size1a = read_u32(filedate, len, 8);
+                                size1f = read_u32(filedata, len, 12);
+                                size1a = read_u32(filedata, len, 8);
                             }
                             fmtbshow.Invoke((EventHandler)(delegate {
                                 tbfat.Text = "Size: " + (size1f / 2048f).ToString("0.00") + "MB / " + (size1a / 2048f).ToString("0.00") + "MB";
@@ -275,8 +275,8 @@ namespace stm32gpu {
                         case 0x06:
                             string name2 = "";
 
-                            if (filedate[7] == 1) {
-                                name2 = filedate[7].ToString();
+                            if (filedata[7] == 1) {
+                                name2 = filedata[7].ToString();
                                 rx_num = 11;
                             }
                             else {
@@ -291,14 +291,14 @@ namespace stm32gpu {
                         case 0x02:
                             string name3 = "";
 
-                            if (filedate[7] == 1) {
-                                name3 = filedate[7].ToString();
+                            if (filedata[7] == 1) {
+                                name3 = filedata[7].ToString();
                             }
                             else {
                                 name3 = "CLOCE OK";
 
                             }
-                            int size2 = read_u32(filedate, len, 8);
+                            int size2 = read_u32(filedata, len, 8);
                             fmtbshow.Invoke((EventHandler)(delegate {
                                 fmtbshow.AppendText("Close:" + name3 + ",size:" + size2.ToString() + "\r\n");
                             }));
@@ -306,8 +306,8 @@ namespace stm32gpu {
                         case 0x08:
                             string name5 = "";
 
-                            if (filedate[7] == 1) {
-                                name5 = filedate[7].ToString();
+                            if (filedata[7] == 1) {
+                                name5 = filedata[7].ToString();
                             }
                             else {
                                 name5 = "del OK";
@@ -319,7 +319,7 @@ namespace stm32gpu {
                             }));
                             break;
                         case 0x03:
-                            if (filedate[7] == 1) {
+                            if (filedata[7] == 1) {
                                 file_data_size_now = file_data_size_now - file_data_brek;
                                 fmtbshow.Invoke((EventHandler)(delegate {
                                     fmProgressBar1.Value = file_data_size_now;
@@ -327,7 +327,7 @@ namespace stm32gpu {
                                 }));
 
                             }
-                            else if (filedate[7] == 0) {
+                            else if (filedata[7] == 0) {
                                 fmtbshow.Invoke((EventHandler)(delegate {
                                     fmProgressBar1.Value = file_data_size_now;
                                     tbtimeuser.Text = "Time:" + time_user.ToString("0.0") + "S";
@@ -335,11 +335,11 @@ namespace stm32gpu {
                             }
 
                             if (file_data_size_now == file_data_size) {
-                                Byte[] bufoverdate1 = new Byte[5];
-                                Byte[] dateover = send_cn.lpuart_code_cmd(bufoverdate1, 3, 2, "name");
-                                len = dateover.Length;
+                                Byte[] bufoverdata1 = new Byte[5];
+                                Byte[] dataover = send_cn.lpuart_code_cmd(bufoverdata1, 3, 2, "name");
+                                len = dataover.Length;
                                 System.Threading.Thread.Sleep(500);
-                                sport_send(dateover, 0, len);
+                                sport_send(dataover, 0, len);
                                 timer_count.Enabled = false;
                                 fmtbshow.Invoke((EventHandler)(delegate {
                                     fmProgressBar1.Value = file_data_size_now;
@@ -351,24 +351,24 @@ namespace stm32gpu {
                                 return;
                             }
                             else {
-                                Byte[] bufdate = new Byte[260];
+                                Byte[] bufdata = new Byte[260];
                                 if (file_data_size_now + file_pack_size > file_data_size) {
                                     file_data_brek = file_data_size - file_data_size_now;
                                     for (int i = 0; i < file_data_brek; i++) {
-                                        bufdate[i] = file_data[file_data_size_now + i];
+                                        bufdata[i] = file_data[file_data_size_now + i];
                                     }
                                     file_data_size_now = file_data_size_now + file_data_brek;
                                 }
                                 else {
                                     for (int i = 0; i < file_pack_size; i++) {
-                                        bufdate[i] = file_data[file_data_size_now + i];
+                                        bufdata[i] = file_data[file_data_size_now + i];
                                     }
                                     file_data_brek = file_pack_size;
                                     file_data_size_now = file_data_size_now + file_pack_size;
                                 }
-                                byte[] date_send = send_cn.lpuart_code_cmd(bufdate, file_data_brek, 3, "name");
-                                len = date_send.Length;
-                                sport_send(date_send, 0, len);
+                                byte[] data_send = send_cn.lpuart_code_cmd(bufdata, file_data_brek, 3, "name");
+                                len = data_send.Length;
+                                sport_send(data_send, 0, len);
 
                             }
 
@@ -390,10 +390,10 @@ namespace stm32gpu {
                                 sport_send(reflist0, 0, len_user);
 
                                 file_size += len_user;
-                                Byte[] bufoverdate2 = new Byte[20];
-                                byte[] dateover2 = send_cn.lpuart_code_cmd(bufoverdate2, 4, 0x05, "name");
-                                len = dateover2.Length;
-                                sport_send(dateover2, 0, len);
+                                Byte[] bufoverdata2 = new Byte[20];
+                                byte[] dataover2 = send_cn.lpuart_code_cmd(bufoverdata2, 4, 0x05, "name");
+                                len = dataover2.Length;
+                                sport_send(dataover2, 0, len);
                                 fmtbshow.Invoke((EventHandler)(delegate {
                                     fmProgressBar1.Value = file_size;
                                     tbtimeuser.Text = "Time:" + time_user.ToString("0.0") + "S";
@@ -421,7 +421,7 @@ namespace stm32gpu {
             }
             else {
                 fmtbshow.Invoke((EventHandler)(delegate {
-                    fmtbshow.AppendText("RES:" + filedate[0].ToString() + filedate[1].ToString() + "\r\n");
+                    fmtbshow.AppendText("RES:" + filedata[0].ToString() + filedata[1].ToString() + "\r\n");
                 }));
             }
 
@@ -463,12 +463,12 @@ namespace stm32gpu {
                     }
                     {
                         int len = 0;
-                        Byte[] date = new Byte[10];
+                        Byte[] data = new Byte[10];
                         lplib send_cn = new lplib();
-                        Byte[] date_send = send_cn.lpuart_code_cmd(date, 4, 8, fname_one);
-                        len = date_send.Length;
+                        Byte[] data_send = send_cn.lpuart_code_cmd(data, 4, 8, fname_one);
+                        len = data_send.Length;
 
-                        fmsport.Write(date_send, 0, len);
+                        fmsport.Write(data_send, 0, len);
                     }
                     fmtreeview.SelectedNode.Remove();
 
@@ -560,11 +560,11 @@ namespace stm32gpu {
 
                         file_data_size_now = 0;
                         int len = 0;
-                        Byte[] date = new Byte[10];
-                        Byte[] date_send = send_cn.lpuart_code_cmd(date, 4, 6, fname_one);
-                        len = date_send.Length;
+                        Byte[] data = new Byte[10];
+                        Byte[] data_send = send_cn.lpuart_code_cmd(data, 4, 6, fname_one);
+                        len = data_send.Length;
                         rx_num = 0;
-                        fmsport.Write(date_send, 0, len);
+                        fmsport.Write(data_send, 0, len);
                         System.Threading.Thread.Sleep(rx_wait * 10);
                         
                     }
@@ -574,14 +574,14 @@ namespace stm32gpu {
 
                     if (rx_num == 10) {
                         file_data_brek = Math.Min(file_pack_size, file_data_size);
-                        Byte[] datew = send_cn.lpuart_code_cmd(file_data, file_data_brek, 3, sourcefilename);
-                        int len1 = datew.Length;
+                        Byte[] dataw = send_cn.lpuart_code_cmd(file_data, file_data_brek, 3, sourcefilename);
+                        int len1 = dataw.Length;
                         file_data_size_now = file_data_brek;
                         fmProgressBar1.Maximum = file_data_size;
                         fmProgressBar1.Value = file_data_size_now;
                         time_user = 0;
                         timer_count.Enabled = true;
-                        sport_send(datew, 0, len1);
+                        sport_send(dataw, 0, len1);
 
 
                     }
@@ -651,26 +651,26 @@ namespace stm32gpu {
                     fname_one = textBox1.Text;
 
                     int len = 0;
-                    Byte[] date = new Byte[10];
+                    Byte[] data = new Byte[10];
                     lplib send_cn = new lplib();
-                    Byte[] date_send = send_cn.lpuart_code_cmd(date, 4, 1, fname_one);
-                    len = date_send.Length;
+                    Byte[] data_send = send_cn.lpuart_code_cmd(data, 4, 1, fname_one);
+                    len = data_send.Length;
                     if (sp_now) {
                         fmtbshow.AppendText("\r\nFname:" + fname_one);
                         rx_num = 0;
-                        fmsport.Write(date_send, 0, len);
+                        fmsport.Write(data_send, 0, len);
                         System.Threading.Thread.Sleep(rx_wait * 10);
                         if (rx_num == 10) {
                             fname_onef = Path.Combine(tbpath.Text, fname_onef);
                             fmfs = new System.IO.FileStream(fname_onef, System.IO.FileMode.Create, FileAccess.ReadWrite);
                             fmbw = new BinaryWriter(fmfs);
-                            Byte[] date_send1 = send_cn.lpuart_code_cmd(date, 4, 5, fname_one);
-                            len = date_send1.Length;
+                            Byte[] data_send1 = send_cn.lpuart_code_cmd(data, 4, 5, fname_one);
+                            len = data_send1.Length;
                             file_size = 0;
                             fmProgressBar1.Value = 0;
                             time_user = 0;
                             timer_count.Enabled = true;
-                            fmsport.Write(date_send1, 0, len);
+                            fmsport.Write(data_send1, 0, len);
                         }
                         else {
                             MessageBox.Show("通信失败-" + rx_num.ToString(), "Error");

@@ -203,7 +203,7 @@ namespace stm32gpu
 		   	    arr_key_test(file_path);
 			    // Every slot of gui_name and gui_obj is set to "" before loading, because
 			    // cb_cmd_obj_str compares slots with Equals and treats "" as the end.
-			    int q = akey.arr_key_init(file_path);
+			    akey.arr_key_init(file_path);
 			    for (int i = 0; i < UIQtyLmt; i++) { // 255
 			    	gui_name[i] = "";
 			    	for (int j = 0; j < UIObjQtyLmt; j++)
@@ -321,8 +321,7 @@ namespace stm32gpu
 					str3 = str3 + ch;
 					t++;
 				}while ((t<len));
-				arr_key.gpu_obj_t pdo = new arr_key.gpu_obj_t();
-				pdo = this.akey.Get_Object(str1);
+				arr_key.gpu_obj_t pdo = this.akey.Get_Object(str1);
 				
 				switch(str2){
 				case "pic":
@@ -473,7 +472,7 @@ namespace stm32gpu
 				case "align":
 					int ni = find_str_align(str3);
 					if(ni==10) return 10;
-					str3 = ((int)ni).ToString();
+					str3 = ni.ToString();
 					
 					break;
 				default :
@@ -623,7 +622,7 @@ namespace stm32gpu
 			    	 data_t[2] == 'L' && // 0x4c
 			         data_t[3] == 'P')   // 0x50
 			{
-				int data_len2p = data_t[6];
+				int pkg_len = data_t[6];
 				
 				lplib clib = new lplib();
 				// The CRC covers everything except the last two bytes, with the low byte at
@@ -640,7 +639,7 @@ namespace stm32gpu
 				    if (data_t[5] == 14){
 				        // Replies report their status in the last payload byte, data_t[6 +
 				        // length]. A value of 0 means accepted.
-				        if (data_t[6 + data_len2p] == 0){
+				        if (data_t[6 + pkg_len] == 0){
 				            // After the baud command is acknowledged, the port moves to the user's
 				            // chosen rate and waits for command 15 to echo the index.
 				            sport.BaudRate = int.Parse(port_rate);
@@ -659,16 +658,15 @@ namespace stm32gpu
 				else if (changeLCDbaud_up == 2)
 				{
 				    if (data_t[5] == 15){
-				        if (data_t[6 + data_len2p] == index_str_baudrate){
+				        if (data_t[6 + pkg_len] == index_str_baudrate){
 				        	byte[] par_t = new byte[1];
 				        	par_t[0] = 0;
 				        	byte[] data_tmp2 = clib.lpuart_code_cmd(15, par_t, par_t.Length);
-				        	data_len2p = data_tmp2.Length;
 				        	changeLCDbaud_up = 0;
 				        	setBaudrateSuccess = true;
 				            // Command 15 with parameter 0 stops the module's repeated answer.
 				            // Parameter 1 is used on the error path.
-				            sport.Write(data_tmp2, 0, data_len2p);
+				            sport.Write(data_tmp2, 0, data_tmp2.Length);
 				    		this.txt_rx.Invoke(new System.EventHandler(delegate {
 				    			txt_rx.AppendText("Connected! LCD Module Baudrate was " + str_baudrate[index_str_baudrate_new] + "\r\nNow is " + port_rate + "\r\n");
 				    		}));
@@ -682,10 +680,9 @@ namespace stm32gpu
 				    		byte[] par_t1 = new byte[1];
 				    		par_t1[0] = 1;
 				    		byte[] data_tmp1 = clib.lpuart_code_cmd(20, par_t1, par_t1.Length);
-				            data_len2p = data_tmp1.Length;
 				            readLCDInfo_up = 1;
 				            readLCDInfoSuccess = false;
-				            sport.Write(data_tmp1, 0, data_len2p);
+				            sport.Write(data_tmp1, 0, data_tmp1.Length);
 				        }
 				        else{
 				        	this.txt_rx.Invoke(new System.EventHandler(delegate {
@@ -694,17 +691,16 @@ namespace stm32gpu
 				        	byte[] par_t = new byte[1]; // stop to returning ACK command
 				        	par_t[0] = 1;
 				        	byte[] data_tmp2 = clib.lpuart_code_cmd(15, par_t, par_t.Length);
-				        	data_len2p = data_tmp2.Length;
 				        	changeLCDbaud_up = 0;
 				        	setBaudrateSuccess = false;
-				            sport.Write(data_tmp2, 0, data_len2p);
+				            sport.Write(data_tmp2, 0, data_tmp2.Length);
 				        }
 				    }
 				}
 				else if (readLCDInfo_up == 1)
 				{
 				    if (data_t[5] == 20){
-				        if (data_t[6 + data_len2p] == 0){
+				        if (data_t[6 + pkg_len] == 0){
 				            readLCDInfo_up = 2;
 				        }
 				        else{
@@ -720,7 +716,7 @@ namespace stm32gpu
 				    if (data_t[5] == 21){
 				    	// The info payload must be exactly 10 bytes: X and Y as 16-bit
 				    	// little-endian, R, G and B depths, a touch flag, and a 16-bit flash size.
-				    	if (data_len2p == lcdInfoDataLen) {// data length
+				    	if (pkg_len == lcdInfoDataLen) {// data length
 				        	lcd_resp_info.lcd_HW_X_resolution = data_t[7];
 				        	lcd_resp_info.lcd_HW_X_resolution += data_t[7+1]<<8;
 				        	lcd_resp_info.lcd_HW_Y_resolution = data_t[7+2];
@@ -734,10 +730,9 @@ namespace stm32gpu
 				        	byte[] tmp_par = new byte[1];
 				        	tmp_par[0] = 0; // close sending back of the command
 				        	byte[] data_tmp2 = clib.lpuart_code_cmd(21, tmp_par, tmp_par.Length);
-				        	data_len2p = data_tmp2.Length;
 				            
 				            readLCDInfoSuccess = true;
-				            sport.Write(data_tmp2, 0, data_len2p);
+				            sport.Write(data_tmp2, 0, data_tmp2.Length);
 				        	
 				            btn_dfu.Invoke(new System.EventHandler(delegate {
 				            	btn_dfu.Enabled = true;
@@ -775,9 +770,8 @@ namespace stm32gpu
 				        		byte[] par_t = new byte[1];
 				        		par_t[0] = 8;
 				        		byte[] data_tmp3 = clib.lpuart_code_cmd(16, par_t, par_t.Length);
-			                    data_len2p = data_tmp3.Length;
 			                    ultraCheck_up = 1;
-			                    sport.Write(data_tmp3, 0, data_len2p);
+			                    sport.Write(data_tmp3, 0, data_tmp3.Length);
 				        	}
 				        }
 				        else{
@@ -787,8 +781,7 @@ namespace stm32gpu
 				        	byte[] par_t = new byte[1]; // stop to returning ACK command
 				        	par_t[0] = 1;
 				        	byte[] data_tmp2 = clib.lpuart_code_cmd(21, par_t, par_t.Length);
-				        	data_len2p = data_tmp2.Length;
-				            sport.Write(data_tmp2, 0, data_len2p);
+				            sport.Write(data_tmp2, 0, data_tmp2.Length);
 				        }
 				        readLCDInfo_up = 0;
 				    }
@@ -796,7 +789,7 @@ namespace stm32gpu
 				else if (ultraCheck_up == 1)
 				{
 				    if (data_t[5] == 16){
-				        if (data_t[6 + data_len2p] == 0){
+				        if (data_t[6 + pkg_len] == 0){
 				            try{
 				            	// The first assignment is a probe. If the driver rejects 3072000,
 				            	// the port drops back to the negotiated rate and the upload cap
@@ -829,13 +822,12 @@ namespace stm32gpu
 				    // Only a reply of 17 carrying 8 confirms the high-speed link. Only then is the
 				    // upload cap raised to 3072000 before returning to the normal rate.
 				    if (data_t[5] == 17){
-				        if (data_t[6 + data_len2p] == 8){
+				        if (data_t[6 + pkg_len] == 8){
 				        	byte[] par_t = new byte[1]; // change back to normal speed
 				        	par_t[0] = 0;
 				        	byte[] data_tmp3 = clib.lpuart_code_cmd(17, par_t, par_t.Length);
-                            data_len2p = data_tmp3.Length;
                             ultraCheck_up = 0;
-                            sport.Write(data_tmp3, 0, data_len2p);
+                            sport.Write(data_tmp3, 0, data_tmp3.Length);
                             max_port_rate = ultra_port_rate;
                             this.time_user = 0;   // waiting a while time before sending command
 					    	while (time_user<0.1){ // wait a while time
@@ -853,7 +845,6 @@ namespace stm32gpu
 				        // file_data_brek remembers the size of the last packet for a possible
 				        // rewind.
 				        byte[] data_t2 = clib.lpuart_code_cmd(34, this.file_data, this.file_pack_size);  // set pack size
-				        data_len2p = data_t2.Length;
 					    file_data_size_now = file_pack_size;
 					    file_data_brek = file_pack_size;
 					    txt_rx.Invoke(new System.EventHandler(delegate{
@@ -867,7 +858,7 @@ namespace stm32gpu
 					    // The data phase runs at max_port_rate, which is 921600 or 3072000 after a
 					    // successful probe. The port returns to port_rate when the upload ends.
 					    sport.BaudRate = max_port_rate;
-					    sport_send(data_t2, 0, data_len2p);
+					    sport_send(data_t2, 0, data_t2.Length);
 					    send_fifo_time = 0;
 				    }
 				}
@@ -892,10 +883,9 @@ namespace stm32gpu
 				        // Command 35 is then sent after a 500 ms pause.
 				        if (file_data_size_now == file_data_size){ // send completed!
 				        	byte[] data_end = clib.lpuart_code_cmd(35);
-				        	data_len2p = data_end.Length;
 					        dfu_up = 0;
 				            Thread.Sleep(500);
-				            sport_send(data_end, 0, data_len2p);
+				            sport_send(data_end, 0, data_end.Length);
 				            sport.BaudRate = int.Parse(port_rate);
 				            timer_count.Enabled = false;
 				            txt_rx.Invoke(new System.EventHandler(delegate {
@@ -924,8 +914,7 @@ namespace stm32gpu
 				            file_data_size_now += file_pack_size;
 				        }
 				        byte[] data_t3 = clib.lpuart_code_cmd(34, data_t2, this.file_data_brek);
-				        data_len2p = data_t3.Length;
-					    sport_send(data_t3, 0, data_len2p);
+					    sport_send(data_t3, 0, data_t3.Length);
 				    }
 				}
 				else if (dfu_up == 0) { // send nothing
@@ -1616,10 +1605,10 @@ namespace stm32gpu
 					       	Color picColor = img.GetPixel(i2,j);
 				    		// This packs RGB565 big-endian: R top 5 bits with G top 3 bits, then G
 				    		// next 3 bits with B top 5 bits. For example, white gives 0xFF, 0xFF.
-				    		byte RGB565_t=(byte)((picColor.R&0xF8) | (7 & (picColor.G >> 5)));
-				    		byte RGB666_t=(byte)(((picColor.G << 3) & 0xE0) | (31 & (picColor.B >> 3)));
-							file_data[14 + data_num]=RGB565_t;
-							file_data[14 + data_num + 1] = RGB666_t;
+				    		byte RGB565_hi=(byte)((picColor.R&0xF8) | (7 & (picColor.G >> 5)));
+				    		byte RGB565_lo=(byte)(((picColor.G << 3) & 0xE0) | (31 & (picColor.B >> 3)));
+							file_data[14 + data_num]=RGB565_hi;
+							file_data[14 + data_num + 1] = RGB565_lo;
 				    		if(bit_per>0){
 				    			file_data[14 + data_num + 2] = picColor.A;
 				    			data_num += 3;
@@ -1636,10 +1625,10 @@ namespace stm32gpu
 						for(int i2=0;i2<img.Height;i2++)
 						{
 							Color picColor = img.GetPixel(w_max-j,i2);
-				    		byte RGB565_t=(byte)((picColor.R&0xF8) | (7 & (picColor.G >> 5)));
-				    		byte RGB666_t=(byte)(((picColor.G << 3) & 0xE0) | (31 & (picColor.B >> 3)));
-							file_data[14 + data_num]=RGB565_t;
-							file_data[14 + data_num + 1] = RGB666_t;
+				    		byte RGB565_hi=(byte)((picColor.R&0xF8) | (7 & (picColor.G >> 5)));
+				    		byte RGB565_lo=(byte)(((picColor.G << 3) & 0xE0) | (31 & (picColor.B >> 3)));
+							file_data[14 + data_num]=RGB565_hi;
+							file_data[14 + data_num + 1] = RGB565_lo;
 				    		if(bit_per>0){
 				    			file_data[14 + data_num + 2] = picColor.A;
 				    			data_num += 3;
@@ -1814,7 +1803,7 @@ namespace stm32gpu
 		    }
 			return 0;
 		}
-		private void file_save(string sFileName, byte[] labelContent, int len)
+		private void file_save(string sFileName, byte[] data, int len)
 		{
             string path = Directory.GetCurrentDirectory();
             
@@ -1823,7 +1812,7 @@ namespace stm32gpu
             FileStream fileStream = new FileStream(path + "\\file.hex", FileMode.Create);//创建FileStream文件流
             BinaryWriter m_streamWriter = new BinaryWriter(fileStream);//创建写入数据流
 
-            m_streamWriter.Write(labelContent, 0, len);//开始写入
+            m_streamWriter.Write(data, 0, len);//开始写入
             m_streamWriter.Close();//关闭写入数据流
             fileStream.Close();//关闭fileStream文件流
 		}

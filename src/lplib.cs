@@ -30,7 +30,7 @@ namespace stm32gpu
             for (i = 0; i < size; i++)
             {
                 crc = (UInt16)((byte)(crc >> 8) | ((crc & 0x00FF) << 8));
-                crc ^= (byte)p_data[i];
+                crc ^= p_data[i];
                 crc ^= (UInt16)((byte)(crc & 0xFF) >> 4);
                 crc ^= (UInt16)(((UInt16)((crc & 0x00FF) << 8) & 0x0FFF) << 4);
                 crc ^= (UInt16)(((crc & 0x00FF) << 4) << 1);
@@ -97,7 +97,7 @@ namespace stm32gpu
 
                     for (ii = 0; ii < len2; ii++)
                     {
-                        cmd[idx + ii] = (byte)title_data[ii];
+                        cmd[idx + ii] = title_data[ii];
 
                     }
 
@@ -132,7 +132,7 @@ namespace stm32gpu
 
                     for (ii = 0; ii < len; ii++)
                     {
-                        cmd[idx + ii] = (byte)data[ii];
+                        cmd[idx + ii] = data[ii];
                     }
 
                     idx += len;
@@ -178,7 +178,7 @@ namespace stm32gpu
 
                     for (ii = 0; ii < len; ii++)
                     {
-                        cmd[idx + ii] = (byte)data[ii];
+                        cmd[idx + ii] = data[ii];
                     }
 
                     idx += len;
@@ -202,7 +202,7 @@ namespace stm32gpu
 
                     for (ii = 0; ii < len; ii++)
                     {
-                        cmd[idx + ii] = (byte)data[ii];
+                        cmd[idx + ii] = data[ii];
                     }
 
                     idx += len;
@@ -281,7 +281,7 @@ namespace stm32gpu
 
             for (int ii = 0; ii < idx; ii++)
             {
-                cmd_data[ii] = (byte)cmd[ii];
+                cmd_data[ii] = cmd[ii];
             }
 
             return cmd_data;
@@ -359,7 +359,7 @@ namespace stm32gpu
             int ii;
             for (ii = 0; ii < len; ii++)
             {
-                cmd[idx + ii] = (byte)data[ii];
+                cmd[idx + ii] = data[ii];
             }
 
             idx += len;
@@ -376,7 +376,7 @@ namespace stm32gpu
 
             for (ii = 0; ii < idx; ii++)
             {
-                cmd_data[ii] = (byte)cmd[ii];
+                cmd_data[ii] = cmd[ii];
             }
 
             return cmd_data;
