@@ -110,12 +110,26 @@ namespace stm32gpu.Tests
 			return dir;
 		}
 
+		/// <summary>
+		/// Closes every window, newest first, until the window thread has ended, and aborts the thread
+		/// after 5 s: a modal window ignores the closing of the one under it, Mono's message loop can
+		/// outlive its closed window, and a window thread left running takes the X events that a later
+		/// test's window waits for (Mono's TreeView then hangs in ScrollWindow).
+		/// </summary>
 		public void Dispose()
 		{
-			if (root != null)
+			Stopwatch sw = Stopwatch.StartNew();
+			while (root != null && thread.IsAlive && sw.Elapsed.TotalSeconds < 5)
 			{
-				try { root.BeginInvoke(new MethodInvoker(() => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close(); })); } catch (Exception) { }
+				try
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+						f.BeginInvoke(new MethodInvoker(f.Close));
+				}
+				catch (Exception) { }
+				thread.Join(500);
 			}
+			if (thread.IsAlive) thread.Abort();
 			thread.Join(5000);
 		}
 	}
