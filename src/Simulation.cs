@@ -173,7 +173,7 @@ namespace stm32gpu
                     cb_sim_com.SelectedIndex = 0;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("No COM Port!");
             }
@@ -437,7 +437,7 @@ namespace stm32gpu
                         {
                             sport.Open();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             MessageBox.Show("Open Error!");
                         }
@@ -475,7 +475,7 @@ namespace stm32gpu
                         {
                             sport.Open();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             MessageBox.Show("Open Error!");
                         }
@@ -508,7 +508,7 @@ namespace stm32gpu
                     sport.BaudRate = int.Parse(cb_sim_rate.Text);
                     sport.Open();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("Open Error!");
                 }

@@ -189,7 +189,6 @@ namespace stm32gpu
 								fs.Close();
 
 								int lib_store_all = 0;
-								int triple_cnt = 0;
 								int font_height = 0;
 								int font_store_type = 0;
 								int compress_method = 0;
@@ -849,7 +848,7 @@ namespace stm32gpu
 					{
 						temp.x = int.Parse(ve);
 					}
-					catch (Exception exp)
+					catch (Exception)
 					{
 						MessageBox.Show("Not Valid Numberic Value! Please Enter Numbers!");
 						temp.x = tempx;
@@ -1363,7 +1362,6 @@ namespace stm32gpu
 			int Font_HalfOffest = 224;
 			int addrStart = 0;
 			int PageAddr_Offest = 0;
-			byte PageNum_Offest = 0;
 			int page_Offest = 0;
 			byte char_perpage_Offest = 0;
 			byte page_Offest1 = 0;
@@ -1486,7 +1484,6 @@ namespace stm32gpu
 					break;
 			}
 			page_Offest = 0;
-			PageNum_Offest = 0;
 			PageAddr_Offest = 0;
 			page_Offest1 = 0;
 			for (int i = 0; i < tempstrptr.Length;)

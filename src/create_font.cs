@@ -814,7 +814,6 @@ namespace stm32gpu
 			// n marks where the per-character width table begins. Glyph bits are written after it,
 			// starting at i.
 			int n = i;
-			int Every_wh = wh * 2;
 
 			bool chAsc = false;
 			bool chwFull = false;

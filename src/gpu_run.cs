@@ -1099,7 +1099,7 @@ namespace stm32gpu
 		private int appHeight = 0;
 		
 		
-		int dfu_file_2()
+		int build_image()
 		{
 			file_data_size_now=0;
 			// Every byte the builder skips without writing (reserved fields, name padding) relies
@@ -1868,7 +1868,7 @@ namespace stm32gpu
 			if(sport.IsOpen!=true) return;
 			btn_dfu.Enabled = false;
 			
-			q = dfu_file_2();
+			q = build_image();
 			if(q > 0){
 				btn_dfu.Enabled = true;
 				return;
